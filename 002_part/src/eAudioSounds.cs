@@ -1,0 +1,10 @@
+/// <summary>
+/// Members take implicit values 0 to 3; reordering changes what stored integers mean.
+/// </summary>
+public enum eAudioSounds
+{
+	CLICK,
+	BUILD,
+	GAME,
+	GAME_OVER
+}
