@@ -206,7 +206,7 @@ public class GlobalManager : MonoBehaviour
 		if (PlayerPrefs.GetInt("bFirstTime") == 0) {
 			PlayerPrefs.SetInt("bFirstTime", 1);
 			PlayerPrefs.SetInt("bOneHanded", 0);
-			PlayerPrefs.SetInt("TwoHandedIndex", 0);
+			PlayerPrefs.SetInt("TwoHandIndex", 0);
 			PlayerPrefs.SetInt("LeftArmIndex", 0);
 			PlayerPrefs.SetInt("RightArmIndex", 0);
 		}
@@ -305,7 +305,7 @@ public class GlobalManager : MonoBehaviour
     }
 
 
-    public static IEnumerator SendDataToServer(Dictionary<string, string> data, SERVER_URL_TYPE type, Action<Dictionary<string, string>> result) {
+    public static IEnumerator SendDataToServer(Dictionary<string, string> data, SERVER_URL_TYPE type, Action<Dictionary<string, string>> result = null) {
         string url = serverGetDataURL;
         switch (type) {
             case SERVER_URL_TYPE.SERVER_GET_DATA:

@@ -11,6 +11,16 @@ internal class StoreItemLabel {
 	}
 }
 
+internal class StoreItemButton {
+	public MyButton guiItem;
+	public Rect originalPosition;
+	
+	public StoreItemButton(MyButton b) {
+		guiItem = b;
+		originalPosition = guiItem.loc;
+	}
+}
+
 internal class MasterStoreItem{	
 	public MyButton button;
 	public ArrayList otherLabels = new ArrayList();

@@ -6,5 +6,7 @@ public enum eAudioSounds
 	CLICK,
 	BUILD,
 	GAME,
-	GAME_OVER
+	GAME_OVER,
+	BUTTON_1 = CLICK,
+	MenuButton = CLICK
 }

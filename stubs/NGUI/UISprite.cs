@@ -1,0 +1,14 @@
+// Stand-in for NGUI's UISprite (NGUI not available here): holds the sprite name and fill amount.
+using UnityEngine;
+
+public class UISprite : MonoBehaviour
+{
+	public string spriteName = string.Empty;
+	float mFill = 1f;
+
+	public float fillAmount
+	{
+		get { return mFill; }
+		set { mFill = Mathf.Clamp01(value); }
+	}
+}

@@ -1,0 +1,55 @@
+// Stand-in for Unibill's Unibiller (billing library not available here): a store that takes no payment, so no purchase
+// succeeds unless a test calls TestCompletePurchase.
+using System;
+using UnityEngine;
+
+public static class Unibiller
+{
+	public static event Action<UnibillState> onBillerReady;
+	public static event Action<PurchasableItem> onPurchaseComplete;
+	public static event Action<PurchasableItem> onPurchaseCancelled;
+	public static event Action<PurchasableItem> onPurchaseFailed;
+	public static event Action<PurchasableItem> onPurchaseRefunded;
+	public static event Action<bool> onTransactionsRestored;
+
+	static PurchasableItem[] catalogue =
+	{
+		new PurchasableItem("AdRemoval", PurchaseType.NonConsumable, "$0.99"),
+		new PurchasableItem("GoldPack", PurchaseType.Consumable, "$0.99")
+	};
+
+	public static PurchasableItem[] AllNonConsumablePurchasableItems
+	{
+		get { return Array.FindAll(catalogue, i => i.PurchaseType == PurchaseType.NonConsumable); }
+	}
+
+	public static PurchasableItem[] AllConsumablePurchasableItems
+	{
+		get { return Array.FindAll(catalogue, i => i.PurchaseType == PurchaseType.Consumable); }
+	}
+
+	public static void Initialise(PurchasableItem[] items)
+	{
+		if (items != null) catalogue = items;
+		if (onBillerReady != null) onBillerReady(UnibillState.SUCCESS);
+	}
+
+	public static void initiatePurchase(PurchasableItem item, string developerPayload)
+	{
+		Debug.Log("Billing: purchase of " + item.Id + " not paid");
+		if (onPurchaseFailed != null) onPurchaseFailed(item);
+	}
+
+	public static void restoreTransactions()
+	{
+		if (onTransactionsRestored != null) onTransactionsRestored(true);
+	}
+
+	public static bool TestCompletePurchase(string id)
+	{
+		PurchasableItem item = Array.Find(catalogue, i => i.Id == id);
+		if (item == null) return false;
+		if (onPurchaseComplete != null) onPurchaseComplete(item);
+		return true;
+	}
+}

@@ -1,0 +1,121 @@
+// Stand-in for the Unity engine's navigation (NavMeshAgent, NavMesh) (engine not available here): agents walk straight to their destination.
+namespace UnityEngine
+{
+	public struct NavMeshHit
+	{
+		public Vector3 position;
+		public Vector3 normal;
+		public float distance;
+		public int mask;
+		public bool hit;
+	}
+
+	public static class NavMesh
+	{
+		// There is no mesh: every point is on it.
+		public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
+		{
+			hit = new NavMeshHit { position = sourcePosition, normal = Vector3.up, distance = 0f, mask = areaMask, hit = true };
+			return true;
+		}
+	}
+
+	public class NavMeshAgent : Behaviour
+	{
+		public float speed = 3.5f;
+		public float angularSpeed = 120f;
+		public float acceleration = 8f;
+		public float stoppingDistance;
+		public float radius = 0.5f;
+		public float height = 2f;
+		public bool updatePosition = true;
+		public bool updateRotation = true;
+		bool hasDestination;
+		bool stopped;
+		Vector3 target;
+
+		public Vector3 velocity { get; set; }
+
+		public Vector3 destination
+		{
+			get { return hasDestination ? target : transform.position; }
+			set { SetDestination(value); }
+		}
+
+		public bool hasPath
+		{
+			get { return hasDestination; }
+		}
+
+		public bool pathPending
+		{
+			get { return false; }
+		}
+
+		public bool isStopped
+		{
+			get { return stopped; }
+			set { stopped = value; }
+		}
+
+		// Distance on the ground plane; the agent keeps its own height.
+		public float remainingDistance
+		{
+			get
+			{
+				if (!hasDestination)
+				{
+					return 0f;
+				}
+				Vector3 to = target - transform.position;
+				to.y = 0f;
+				return to.magnitude;
+			}
+		}
+
+		public bool SetDestination(Vector3 target)
+		{
+			this.target = target;
+			hasDestination = true;
+			return true;
+		}
+
+		public void ResetPath()
+		{
+			hasDestination = false;
+		}
+
+		public void Stop(bool stopUpdates = false)
+		{
+			stopped = true;
+			velocity = Vector3.zero;
+		}
+
+		public void Resume()
+		{
+			stopped = false;
+		}
+
+		internal void Step(float dt)
+		{
+			velocity = Vector3.zero;
+			float left = remainingDistance;
+			if (!hasDestination || stopped || left <= stoppingDistance || left < 1e-4f)
+			{
+				return;
+			}
+			Vector3 dir = target - transform.position;
+			dir.y = 0f;
+			dir /= left;
+			velocity = dir * speed;
+			if (updatePosition)
+			{
+				transform.position += dir * Mathf.Min(speed * dt, left - stoppingDistance);
+			}
+			if (updateRotation)
+			{
+				transform.rotation = Quaternion.LookRotation(dir);
+			}
+		}
+	}
+}

@@ -1,0 +1,51 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Runs the start (host/) as a process of its own, the way a player runs it: commands on standard
+/// input, what they show on standard output. One game a process, since the game keeps its state in
+/// statics.
+/// </summary>
+public class HostRun
+{
+	public readonly string folder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+	public string deviceId = "test-device";
+	public string proxy = null;
+	public string args = string.Empty;
+
+	public HostRun()
+	{
+		Directory.CreateDirectory(folder);
+	}
+
+	public string Prefs
+	{
+		get { return Path.Combine(folder, "prefs.txt"); }
+	}
+
+	public string Run(string commands, int timeoutSeconds = 120)
+	{
+		ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\" " + args);
+		info.RedirectStandardInput = true;
+		info.RedirectStandardOutput = true;
+		info.RedirectStandardError = true;
+		info.WorkingDirectory = folder;
+		info.Environment["GAME_PREFS_FILE"] = Prefs;
+		info.Environment["GAME_DEVICE_ID"] = deviceId;
+		info.Environment["GAME_DATA_PATH"] = Path.Combine(folder, "data");
+		info.Environment["http_proxy"] = proxy ?? "http://127.0.0.1:9";
+		using (Process process = Process.Start(info))
+		{
+			process.StandardInput.Write(commands.Replace("; ", "\n") + "\nquit\n");
+			process.StandardInput.Close();
+			System.Threading.Tasks.Task<string> error = process.StandardError.ReadToEndAsync();
+			string output = process.StandardOutput.ReadToEndAsync().Result;
+			Assert.True(process.WaitForExit(timeoutSeconds * 1000), "the host did not stop");
+			return output + error.Result;
+		}
+	}
+}
