@@ -16,10 +16,7 @@ public static class Program
 
 	public static int Main(string[] args)
 	{
-		if (args.Length > 0 && args[0] == "thumbnails")
-			Scene.BuildThumbnails();
-		else
-			Scene.Build();
+		Scene.Build();
 
 		string line;
 		while ((line = Console.ReadLine()) != null)
@@ -74,10 +71,12 @@ public static class Program
 				break;
 			}
 			case "tap":
+				// Down for one frame, then released; the game reads its input in LateUpdate, so what a
+				// tap does shows a frame later.
 				s_touch = new Vector2(F(w[1]), F(w[2]));
 				Frame();
 				s_touch = null;
-				Frame();
+				Frames(2);
 				break;
 			case "drag":
 			{
@@ -92,7 +91,7 @@ public static class Program
 					Frame();
 				}
 				s_touch = null;
-				Frame();
+				Frames(2);
 				break;
 			}
 			case "key":
@@ -134,11 +133,11 @@ public static class Program
 				Screen_();
 				break;
 			case "objects":
-				foreach (GameObject obj in Engine.AllGameObjects.Where(o => o.activeInHierarchy && (w.Length < 2 || o.name == w[1])))
+				foreach (GameObject obj in Engine.AllGameObjects.Where(o => o.activeInHierarchy && (w.Length < 2 || o.name == line.Substring(8))))
 					Console.WriteLine(Describe(obj));
 				break;
 			case "prefs":
-				foreach (KeyValuePair<string, string> pref in PlayerPrefs.All().OrderBy(p => p.Key, StringComparer.Ordinal))
+				foreach (KeyValuePair<string, object> pref in PlayerPrefs.All.OrderBy(p => p.Key, StringComparer.Ordinal))
 					Console.WriteLine(pref.Key + " = " + pref.Value);
 				break;
 			case "quit":
@@ -160,13 +159,16 @@ public static class Program
 		string path = obj.name;
 		for (Transform t = obj.transform.parent; t != null; t = t.parent)
 			path = t.name + "/" + path;
-		return path + " " + obj.transform.position + " [" + string.Join(", ", obj.GetComponents<Component>().Select(c => c.GetType().Name)) + "]";
+		string screen = string.Empty;
+		if (obj.GetComponent<Collider>() != null && Camera.main != null)
+			screen = " screen " + (Vector2)Camera.main.WorldToScreenPoint(obj.transform.position);
+		return path + " " + obj.transform.position + screen + " rot " + obj.transform.eulerAngles + " [" + string.Join(", ", obj.GetComponents<Component>().Select(c => c.GetType().Name)) + "]";
 	}
 
 	static void Screen_()
 	{
 		foreach (string drawn in GUIRecord.Lines)
-			Console.WriteLine(drawn);
+			Console.WriteLine(drawn.Replace("\n", " / "));
 		foreach (GameObject obj in Engine.AllGameObjects.Where(o => o.activeInHierarchy))
 		{
 			foreach (UILabel label in obj.GetComponents<UILabel>())
