@@ -21,12 +21,22 @@ public static partial class Scene
 		BuildWorld();
 		BuildPlayer();
 		BuildMenu();
-		BuildGame();
+		BuildStore();
+		BuildFight();
+		BuildProfile();
 		BuildOnline();
+		BuildLan();
+		BuildExtras();
 		Engine.Loading = false;
 	}
 
+	// Each job's part of the scene lives in its own file (Scene.Store.cs, Scene.Fight.cs, ...).
+	static partial void BuildStore();
+	static partial void BuildFight();
+	static partial void BuildProfile();
 	static partial void BuildOnline();
+	static partial void BuildLan();
+	static partial void BuildExtras();
 
 	public static GameObject Obj(string name, GameObject parent = null, float x = 0, float y = 0, float z = 0)
 	{
@@ -339,9 +349,5 @@ public static partial class Scene
 		ControllerMenuManager cmm = cursor.GetComponent<ControllerMenuManager>();
 		cmm.objects3D = new GameObject[] { menuTwoHand, menuLeftArm, menuRightArm, menuHelmet, menuLeftArmor, menuRightArmor, one.gameObject, two.gameObject };
 		cmm.objects2D = new GUITexture[0];
-	}
-
-	static void BuildGame()
-	{
 	}
 }
