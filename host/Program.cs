@@ -16,7 +16,10 @@ public static class Program
 
 	public static int Main(string[] args)
 	{
-		Scene.Build();
+		if (args.Length > 0 && args[0] == "thumbnails")
+			Scene.BuildThumbnails();
+		else
+			Scene.Build();
 
 		string line;
 		while ((line = Console.ReadLine()) != null)
@@ -174,6 +177,9 @@ public static class Program
 			foreach (UILabel label in obj.GetComponents<UILabel>())
 				if (label.enabled)
 					Console.WriteLine("UILabel " + obj.name + ": " + label.text);
+			UISprite sprite = obj.GetComponent<UISprite>();
+			if (sprite != null && sprite.enabled)
+				Console.WriteLine("UISprite " + obj.name + ": fill " + sprite.fillAmount.ToString("0.00", CultureInfo.InvariantCulture));
 			GUIText guiText = obj.GetComponent<GUIText>();
 			if (guiText != null && guiText.enabled)
 				Console.WriteLine("GUIText " + obj.name + ": " + guiText.text);

@@ -10,7 +10,7 @@ public static partial class Scene
 {
 	public const int PartButtonLayer = 8;
 
-	public static GameObject globalManager, player, marine, menuRoot, mainCamera, cursor;
+	public static GameObject globalManager, player, marine, menuRoot, mainCamera, cursor, collisionNodes;
 	public static GameObject menuTwoHand, menuLeftArm, menuRightArm, menuHelmet, menuLeftArmor, menuRightArmor, menuSkin;
 	public static readonly Dictionary<string, GameObject> parts = new Dictionary<string, GameObject>();
 
@@ -236,6 +236,11 @@ public static partial class Scene
 		Part("ArmorL", 0, 8, 1);
 		Part("ArmorR", 0, 8, 1);
 
+		// One node a part, named after it: a strip switches the old part's node off and the new one's on.
+		collisionNodes = Obj("CollisionNodes", player);
+		foreach (string name in parts.Keys)
+			Obj(name, collisionNodes).SetActive(false);
+
 		BuildPlayer build = player.AddComponent<BuildPlayer>();
 		build.bIsPlayer = true;
 		build.animators = new Animator[] { animator };
@@ -253,7 +258,7 @@ public static partial class Scene
 			spawn.cam = mainCamera.GetComponent<Camera>();
 			spawn.scrollbar = scrollbar;
 			spawn.optionalPassInObjects = objects;
-			spawn.optionalPassInCollisionNodes = new GameObject[objects.Length];
+			spawn.optionalPassInCollisionNodes = new GameObject[] { collisionNodes };
 			spawn.layerNum = PartButtonLayer;
 		}
 		return button;
@@ -275,9 +280,46 @@ public static partial class Scene
 		strip.lockImages = new Texture2D[] { Tex("GUI/lock"), Tex("GUI/lock") };
 		strip.backgroundImage = Tex("GUI/stripBG");
 		strip.noneObject = Tex("GUI/none");
-		// Sizes are fractions of the screen, rows are pixels: a strip along the bottom edge.
+		// Sizes are fractions of the screen, rows are pixels: a strip along the bottom edge. A tap
+		// finds its row by windowMargin, so it equals windowLoc.x: rows 0, 1, ... start at x 48, 148, ...
 		strip.rowSize = new Vector2(100, 100);
-		strip.windowMargin = new Vector2(0.01f, 0.01f);
+		strip.windowMargin = new Vector2(0.05f, 0.01f);
+		strip.listMargin = new Vector2(0.01f, 0.01f);
+		strip.windowSize = new Vector2(0.9f, 0);
+		strip.windowLoc = new Vector2(0.05f, 1);
+		return prefab;
+	}
+
+	/// <summary>
+	/// The TextureScroll prefab of the body's skins: the free folder first, then the store's pack.
+	/// Its preview maker (a camera over a model) hands back cached previews from Textures/Cache.
+	/// </summary>
+	static GameObject SkinStrip(Material body)
+	{
+		GameObject maker = new GameObject("SkinPreview");
+		Resources.Register("Prefabs/SkinPreview", maker);
+		maker.AddComponent<Camera>();
+		CreateMinecraftTexture create = maker.AddComponent<CreateMinecraftTexture>();
+		create.fScreenPercentX = create.fScreenPercentY = 0.25f;
+		create.skins = new List<Texture2D>();
+		GameObject model = Obj("Model", maker, 0, 0, 2);
+		model.AddComponent<MeshRenderer>().sharedMaterial = new Material();
+		create.matsToChange = new Renderer[] { model.renderer };
+
+		GameObject prefab = new GameObject("Skin");
+		Resources.Register("Prefabs/Skin", prefab);
+		TextureScroll strip = prefab.AddComponent<TextureScroll>();
+		strip.optionsSkin = new GUISkin();
+		strip.rowSelectedStyle = Style();
+		strip.folders = new string[] { "Textures/GladiatorSkinFree", "Textures/GladiatorSkinPack1" };
+		strip.prefToUnlock = new string[] { "GladiatorSkinFree", "GladiatorSkinPack1" };
+		strip.itemPref = maker;
+		strip.lockImage = Tex("GUI/lock");
+		strip.backgroundImage = Tex("GUI/stripBG");
+		strip.matsToChange = new Material[] { body };
+		strip.prefName = "GearSkin";
+		strip.rowSize = new Vector2(100, 100);
+		strip.windowMargin = new Vector2(0.05f, 0.01f);
 		strip.listMargin = new Vector2(0.01f, 0.01f);
 		strip.windowSize = new Vector2(0.9f, 0);
 		strip.windowLoc = new Vector2(0.05f, 1);
@@ -302,6 +344,9 @@ public static partial class Scene
 		menuHelmet = PartButton("Head", build, 0, 2.4f, PartsStrip("Head", "HelmetIndex"), null, parts["Helmet"]);
 		menuLeftArmor = PartButton("LArmor", build, -1.6f, 0.5f, PartsStrip("LArmor", "LeftArmorIndex"), null, parts["ArmorL"]);
 		menuRightArmor = PartButton("RArmor", build, 1.6f, 0.5f, PartsStrip("RArmor", "RightArmorIndex"), null, parts["ArmorR"]);
+		GameObject body = player.GetComponent<BuildPlayer>().BodyWithTexture;
+		menuSkin = PartButton("Skin", build, 1.6f, 2.1f, SkinStrip(body.renderer.sharedMaterial));
+		menuSkin.GetComponent<SpawnScrollbar>().optionalPassInObject = body;
 
 		// The mode buttons: one-handed shows the two arm buttons, two-handed the 2H button.
 		OneHandMenu one = PartButton("OneHand", build, -0.6f, -0.4f, null).AddComponent<OneHandMenu>();
@@ -332,6 +377,8 @@ public static partial class Scene
 		Button2D(character, 170, 400, 70, 70);
 		character.AddComponent<Menu3DContainer>();
 		GameObject screen = Obj("CharacterScreen", character);
+		// Opening the menu activates only its direct children; this shows the screen's labels too.
+		screen.AddComponent<MenuActivateChildren>();
 		CharacterScreen cs = screen.AddComponent<CharacterScreen>();
 		cs.username = Label("Name", screen);
 		cs.rank = Label("Rank", screen);
@@ -347,7 +394,7 @@ public static partial class Scene
 		bar.AddComponent<GUI_UpdateProgressBarFromPlayerPref>().sprite = bar.AddComponent<UISprite>();
 
 		ControllerMenuManager cmm = cursor.GetComponent<ControllerMenuManager>();
-		cmm.objects3D = new GameObject[] { menuTwoHand, menuLeftArm, menuRightArm, menuHelmet, menuLeftArmor, menuRightArmor, one.gameObject, two.gameObject };
+		cmm.objects3D = new GameObject[] { menuTwoHand, menuLeftArm, menuRightArm, menuHelmet, menuLeftArmor, menuRightArmor, menuSkin, one.gameObject, two.gameObject };
 		cmm.objects2D = new GUITexture[0];
 	}
 }

@@ -71,5 +71,6 @@ public class RulesTests
 		stats.CalculateStats();
 		Assert.Equal(15, stats.armor);
 		Assert.Equal(20, stats.damage, 3);
+		UnityEngine.Object.DestroyImmediate(robot);
 	}
 }

@@ -46,7 +46,7 @@ public class Grenade : MonoBehaviour {
 		if (c.gameObject == parent)
 			return;
 
-		if (c.gameObject.tag == "enemy" || c.gameObject.tag == "player")
+		if (c.gameObject.tag == "enemy" || c.gameObject.tag == "Player")
 		{
 			CharacterLife healthCmp = c.gameObject.GetComponent<CharacterLife>();
 			float networkDamage = healthCmp.Hit(damage,false,false);
@@ -96,7 +96,7 @@ public class Grenade : MonoBehaviour {
 			
 		}
 
-		GameObject player = GameObject.FindGameObjectWithTag("player");
+		GameObject player = GameObject.FindGameObjectWithTag("Player");
 
 		if (player != parent)
 		{

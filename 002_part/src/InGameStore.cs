@@ -200,6 +200,7 @@ public class InGameStore : MonoBehaviour
 		Unibiller.onPurchaseFailed += PurchaseFailed;
 		Unibiller.onPurchaseRefunded += PurchaseRefunded;
 		Unibiller.onTransactionsRestored += PurchaseRestored;
+		Unibiller.onTransactionsRestored += restoreTransactionsComplete;
 
         Unibiller.Initialise(null);
 		StartCoroutine(InitStore());
@@ -667,12 +668,20 @@ public class InGameStore : MonoBehaviour
 		// The store is built after a short delay. doUpdate is subscribed only after this point, so
 		// no store update runs before the grid exists.
 		yield return new WaitForSeconds(0.2f);
-		purchaseItems = new PurchasableItem[0];
+		purchaseItems = new PurchasableItem[Unibiller.AllNonConsumablePurchasableItems.Length + Unibiller.AllConsumablePurchasableItems.Length];
 		for (int i = 0; i < Unibiller.AllNonConsumablePurchasableItems.Length; ++i)
 		{
+			purchaseItems[purchaseImages.Count] = Unibiller.AllNonConsumablePurchasableItems[i];
+			purchaseImages.Add(nonConsumableImages[i]);
+			purchaseFunctions.Add(nonConsumableFunctions[i]);
+			purchaseValues.Add(nonConsumableValues[i]);
 		}
 		for (int i = 0; i < Unibiller.AllConsumablePurchasableItems.Length; ++i)
 		{
+			purchaseItems[purchaseImages.Count] = Unibiller.AllConsumablePurchasableItems[i];
+			purchaseImages.Add(consumableImages[i]);
+			purchaseFunctions.Add(consumableFunctions[i]);
+			purchaseValues.Add(consumableValues[i]);
 		}
 		GlobalManager.doGUIUpdate += doUpdate;
 
@@ -1345,9 +1354,9 @@ public class InGameStore : MonoBehaviour
 
 	void ChangeHealthUpgradeEntry(int index, int newUpgradeLevel, InGameStore.StoreItem storeItem, MasterStoreItem mastStoreItem)
 	{
-		// Called with the new level + 1, so after reaching level 2 the next purchase costs (3 + 1)
-		// * 1000 = 4000.
-		int price = (newUpgradeLevel + 1) * 1000;
+		// Called with the new level + 1, so after reaching level 2 the next purchase costs 3 * 1000
+		// = 3000, the same 1000 * (level + 1) that InitStore asks.
+		int price = newUpgradeLevel * 1000;
 
 		StoreItemLabel priceLabel = (StoreItemLabel)mastStoreItem.otherLabels[1];
 		StoreItemLabel nameLabel = (StoreItemLabel)mastStoreItem.otherLabels[0];
@@ -1365,7 +1374,7 @@ public class InGameStore : MonoBehaviour
 	void ChangeSpeedUpgradeEntry(int index, int newUpgradeLevel, InGameStore.StoreItem storeItem, MasterStoreItem mastStoreItem)
 	{
 
-		int price = (newUpgradeLevel + 1) * 1000;
+		int price = newUpgradeLevel * 1000;
 
 		StoreItemLabel priceLabel = (StoreItemLabel)mastStoreItem.otherLabels[1];
 		StoreItemLabel nameLabel = (StoreItemLabel)mastStoreItem.otherLabels[0];

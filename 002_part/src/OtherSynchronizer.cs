@@ -145,6 +145,11 @@ public class OtherSynchronizer : MonoBehaviour {
 		}
 	}
 	
+	// TextureScroll sends this to the player when a new skin is chosen.
+	void ChangedSkin() {
+		ForceUpdate();
+	}
+	
 	void ForceUpdate() {
 		
 		if (s_SmartFox.Connection == null) {

@@ -14,7 +14,7 @@ public class PowerupChild : MonoBehaviour {
 	/// </summary>
 	private void OnTriggerEnter(Collider c)
 	{
-		if(c.transform.tag == "player")
+		if(c.transform.tag == "Player")
 		{
 			
 			SoundManager.PlaySound(pickupSound);

@@ -24,6 +24,8 @@ public class ServerList : MonoBehaviour
             // host.
             theHost = host;
             GameObject item = (GameObject) Instantiate(templateItem);
+            item.transform.parent = table.transform;
+            item.GetComponent<ServerListItem>().host = host;
             item.SetActive(true);
         }
         

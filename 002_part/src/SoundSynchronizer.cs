@@ -54,7 +54,7 @@ public class SoundSynchronizer : MonoBehaviour
             return;
 
         SFSObject msg = new SFSObject();
-        msg.PutUtfString("_cmd", "ss");
+        msg.PutUtfString("_cmd", "ps");
         msg.PutUtfString("name", name);
         if (sfs == null)
             return;
@@ -76,7 +76,7 @@ public class SoundSynchronizer : MonoBehaviour
             return;
 
         SFSObject msg = new SFSObject();
-        msg.PutUtfString("_cmd", "ps");
+        msg.PutUtfString("_cmd", "ss");
         msg.PutUtfString("name", name);
         if (sfs == null)
             return;

@@ -40,9 +40,19 @@ public static class Unibiller
 		if (onPurchaseFailed != null) onPurchaseFailed(item);
 	}
 
+	// The store answers a restore later, not within the call: on the next frame here.
 	public static void restoreTransactions()
 	{
-		if (onTransactionsRestored != null) onTransactionsRestored(true);
+		new GameObject("UnibillerRestore").AddComponent<RestoreAnswer>();
+	}
+
+	class RestoreAnswer : MonoBehaviour
+	{
+		void Update()
+		{
+			Destroy(gameObject);
+			if (onTransactionsRestored != null) onTransactionsRestored(true);
+		}
 	}
 
 	public static bool TestCompletePurchase(string id)

@@ -1,4 +1,4 @@
-// Stand-in for the game's web backend (the renmeza PHP profile/rank/leaderboard pages, the skin server and the two random-player pages): a tiny HTTP/1.1 server reached through http_proxy.
+// Stand-in for the game's web backend (the PHP profile/rank/leaderboard pages, the skin server and the two random-player pages): a tiny HTTP/1.1 server reached through http_proxy.
 using System;
 using System.Collections.Generic;
 using System.IO;

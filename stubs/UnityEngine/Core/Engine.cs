@@ -85,17 +85,7 @@ namespace UnityEngine
 			Phase("LateUpdate");
 			WorldStep.BeginGUI();
 			Phase("OnGUI");
-			foreach (GameObject g in objects.ToArray())
-			{
-				Camera cam = g.activeInHierarchy ? g.GetComponent<Camera>() : null;
-				if (cam == null || !cam.enabled)
-					continue;
-				Camera.current = cam;
-				foreach (Component c in g.components.ToArray())
-					if (c is MonoBehaviour mb && mb.enableSent)
-						Send(mb, "OnPostRender");
-				Camera.current = null;
-			}
+			// Destroyed objects are gone before the cameras render, as in the engine.
 			for (int pass = 0; pass < 10; pass++)
 			{
 				List<Object> due = new List<Object>();
@@ -110,6 +100,17 @@ namespace UnityEngine
 					break;
 				foreach (Object o in due)
 					DestroyNow(o);
+			}
+			foreach (GameObject g in objects.ToArray())
+			{
+				Camera cam = g.activeInHierarchy ? g.GetComponent<Camera>() : null;
+				if (cam == null || !cam.enabled)
+					continue;
+				Camera.current = cam;
+				foreach (Component c in g.components.ToArray())
+					if (c is MonoBehaviour mb && mb.enableSent)
+						Send(mb, "OnPostRender");
+				Camera.current = null;
 			}
 			Time.frameCount++;
 			Time.t += Time.deltaTime;

@@ -108,9 +108,11 @@ namespace UnityEngine
 			dir.y = 0f;
 			dir /= left;
 			velocity = dir * speed;
+			// As in the engine, the agent stops once it is within its stopping distance, a part of its
+			// last step inside it.
 			if (updatePosition)
 			{
-				transform.position += dir * Mathf.Min(speed * dt, left - stoppingDistance);
+				transform.position += dir * Mathf.Min(speed * dt, left);
 			}
 			if (updateRotation)
 			{
