@@ -27,13 +27,32 @@ namespace UnityEngine
 			get { return WorldBounds(); }
 		}
 
-		internal abstract Bounds WorldBounds();
+		// Spheres and capsules answer these from their core segment (Round); boxes override them.
+		internal virtual Bounds WorldBounds()
+		{
+			Vector3 a, b;
+			float r;
+			Round(out a, out b, out r);
+			return RoundBounds(a, b, r);
+		}
 
 		// The point of the collider nearest to p (p itself when p is inside).
-		internal abstract Vector3 ClosestPoint(Vector3 p);
+		internal virtual Vector3 ClosestPoint(Vector3 p)
+		{
+			Vector3 a, b;
+			float r;
+			Round(out a, out b, out r);
+			return RoundClosest(p, a, b, r);
+		}
 
 		// Distance along a normalized ray to the surface, and the surface normal there.
-		internal abstract bool RayTest(Vector3 o, Vector3 d, out float dist, out Vector3 normal);
+		internal virtual bool RayTest(Vector3 o, Vector3 d, out float dist, out Vector3 normal)
+		{
+			Vector3 a, b;
+			float r;
+			Round(out a, out b, out r);
+			return RayRound(o, d, a, b, r, out dist, out normal);
+		}
 
 		// Spheres and capsules: the core segment a-b and the radius. Boxes answer false.
 		internal virtual bool Round(out Vector3 a, out Vector3 b, out float r)
@@ -235,30 +254,6 @@ namespace UnityEngine
 			r = radius * Mathf.Max(s.x, Mathf.Max(s.y, s.z));
 			return true;
 		}
-
-		internal override Bounds WorldBounds()
-		{
-			Vector3 a, b;
-			float r;
-			Round(out a, out b, out r);
-			return RoundBounds(a, b, r);
-		}
-
-		internal override Vector3 ClosestPoint(Vector3 p)
-		{
-			Vector3 a, b;
-			float r;
-			Round(out a, out b, out r);
-			return RoundClosest(p, a, b, r);
-		}
-
-		internal override bool RayTest(Vector3 o, Vector3 d, out float dist, out Vector3 normal)
-		{
-			Vector3 a, b;
-			float r;
-			Round(out a, out b, out r);
-			return RayRound(o, d, a, b, r, out dist, out normal);
-		}
 	}
 
 	public class CapsuleCollider : Collider
@@ -281,30 +276,6 @@ namespace UnityEngine
 			a = c - w;
 			b = c + w;
 			return true;
-		}
-
-		internal override Bounds WorldBounds()
-		{
-			Vector3 a, b;
-			float r;
-			Round(out a, out b, out r);
-			return RoundBounds(a, b, r);
-		}
-
-		internal override Vector3 ClosestPoint(Vector3 p)
-		{
-			Vector3 a, b;
-			float r;
-			Round(out a, out b, out r);
-			return RoundClosest(p, a, b, r);
-		}
-
-		internal override bool RayTest(Vector3 o, Vector3 d, out float dist, out Vector3 normal)
-		{
-			Vector3 a, b;
-			float r;
-			Round(out a, out b, out r);
-			return RayRound(o, d, a, b, r, out dist, out normal);
 		}
 	}
 }
