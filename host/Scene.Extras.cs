@@ -6,13 +6,6 @@ using UnityEngine;
 /// </summary>
 public static partial class Scene
 {
-	static void Activate(GameObject button, GameObject target, bool state)
-	{
-		UIButtonActivate activate = button.AddComponent<UIButtonActivate>();
-		activate.target = target;
-		activate.state = state;
-	}
-
 	static partial void BuildExtras()
 	{
 		GameObject language = Obj("Language");

@@ -22,9 +22,7 @@ public static partial class Scene
 		create.gameName = Label("GameName", lanMenu, "Robot Arena");
 		create.player = player.transform;
 		create.spawnPointsRoot = spawns.transform;
-		UIButtonMessage button = Obj("Create", lanMenu).AddComponent<UIButtonMessage>();
-		button.target = lanMenu;
-		button.functionName = "Create";
+		Message(Obj("Create", lanMenu), lanMenu, "Create");
 		player.AddComponent<PlayerNetworkController>();
 
 		// One row of the list: ServerList sets the row's labels, then copies it; a click on a copy joins.

@@ -15,20 +15,9 @@ public static partial class Scene
 
 	static partial void BuildOnline()
 	{
-		T Add<T>(GameObject go) where T : Component
-		{
-			return go.AddComponent<T>();
-		}
-		UIButtonMessage Message(GameObject button, GameObject target, string functionName)
-		{
-			UIButtonMessage message = Add<UIButtonMessage>(button);
-			message.target = target;
-			message.functionName = functionName;
-			return message;
-		}
 		UIPlayTween Tween(GameObject button, GameObject target)
 		{
-			UIPlayTween tween = Add<UIPlayTween>(button);
+			UIPlayTween tween = button.AddComponent<UIPlayTween>();
 			tween.tweenTarget = target;
 			return tween;
 		}
@@ -38,7 +27,7 @@ public static partial class Scene
 		// `click Online` shows the bets; a bet (`click Bet100`) keeps its value and, with enough gold,
 		// its tween opens the lobby 0.2 s later (RoomInfo re-sends OnClick once the tween is enabled).
 		onlineButton = Obj("Online");
-		Add<UILabel>(onlineButton).text = "Online";
+		onlineButton.AddComponent<UILabel>().text = "Online";
 		onlinePanel = Obj("OnlinePanel");
 		Tween(onlineButton, onlinePanel);
 		Message(onlineButton, globalManager, "MultiPlayer");
@@ -47,15 +36,15 @@ public static partial class Scene
 		foreach (int bet in new int[] { 100, 500 })
 		{
 			GameObject button = Obj("Bet" + bet, onlinePanel);
-			Add<UILabel>(button).text = "Bet " + bet;
-			RoomInfo info = Add<RoomInfo>(button);
+			button.AddComponent<UILabel>().text = "Bet " + bet;
+			RoomInfo info = button.AddComponent<RoomInfo>();
 			info.betAmount = bet;
 			// The tween comes first, so the first click finds it still disabled.
 			info.tweens = new UIPlayTween[] { Tween(button, lobby) };
 			Message(button, button, "SetData");
 		}
 
-		EnterLobby enter = Add<EnterLobby>(lobby);
+		EnterLobby enter = lobby.AddComponent<EnterLobby>();
 		int port;
 		enter.port = int.TryParse(Environment.GetEnvironmentVariable("SFS_PORT"), out port) ? port : 9933;
 		enter.zone = "BattleCraft";
@@ -72,10 +61,10 @@ public static partial class Scene
 		// stays active outside the lobby: it logs out and goes back to single player.
 		Message(Obj("LobbyBack", lobby), lobby, "Back");
 		enter.backButton = Obj("OnlineLeave");
-		LeaveLobby leave = Add<LeaveLobby>(enter.backButton);
+		LeaveLobby leave = enter.backButton.AddComponent<LeaveLobby>();
 		leave.objects = new GameObject[] { globalManager };
 		leave.objectsMessages = new string[] { "SinglePlayer" };
-		Add<LeaveGame>(enter.backButton);
+		enter.backButton.AddComponent<LeaveGame>();
 		// Back and BeginGame turn these off again: first the lobby itself, then the bets.
 		enter.activateOnEnable = new GameObject[] { lobby, onlinePanel };
 		enter.deactivateOnEnable = new GameObject[] { menuRoot, onlineButton, fightButton };
@@ -88,7 +77,7 @@ public static partial class Scene
 		game.menu = new List<GameObject>(game.menu) { onlineButton }.ToArray();
 		game.winlose = winLose = Obj("WinLose");
 
-		WinLoseScreen screen = Add<WinLoseScreen>(winLose);
+		WinLoseScreen screen = winLose.AddComponent<WinLoseScreen>();
 		screen.titleLabel = Label("WinLoseTitle", winLose);
 		screen.killsLabel = Label("Kills", winLose);
 		screen.damageTakenLabel = Label("DamageTaken", winLose);
@@ -98,9 +87,7 @@ public static partial class Scene
 		screen.xpLabel = Label("XP", winLose);
 		screen.timeStat = GameObject.Find("FPS").GetComponent<FPSStorage>();
 		GameObject ok = Obj("WinLoseOK", winLose);
-		UIButtonActivate close = Add<UIButtonActivate>(ok);
-		close.target = winLose;
-		close.state = false;
+		Activate(ok, winLose, false);
 		Message(ok, globalManager, "SinglePlayer");
 		winLose.SetActive(false);
 
@@ -108,14 +95,14 @@ public static partial class Scene
 		Transform body = marine.transform;
 		CharacterLife life = player.GetComponent<CharacterLife>();
 		screen.damageStat = OnlineSynchronizers(player, body, life, player.GetComponent<Player>());
-		Add<NetworkTransformSender>(player);
+		player.AddComponent<NetworkTransformSender>();
 
 		remotePlayerPrefab = RemotePlayerPrefab();
 
 		// A child of GameState: switched on when a game starts, off when it ends.
 		networkController = Obj("NetworkController", gameState);
-		Add<NetworkController>(networkController).game = game;
-		PlayerSpawnController spawner = Add<PlayerSpawnController>(networkController);
+		networkController.AddComponent<NetworkController>().game = game;
+		PlayerSpawnController spawner = networkController.AddComponent<PlayerSpawnController>();
 		spawner.localPlayer = player;
 		spawner.remotePlayerPrefab = remotePlayerPrefab;
 		networkController.SetActive(false);

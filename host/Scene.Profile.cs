@@ -8,20 +8,6 @@ public static partial class Scene
 {
 	static partial void BuildProfile()
 	{
-		// Local helpers, so the names cannot clash with other areas' partial files.
-		void Activate(string button, GameObject parent, GameObject target, bool state)
-		{
-			UIButtonActivate activate = Obj(button, parent).AddComponent<UIButtonActivate>();
-			activate.target = target;
-			activate.state = state;
-		}
-		void Message(string button, GameObject parent, GameObject target, string functionName)
-		{
-			UIButtonMessage message = Obj(button, parent).AddComponent<UIButtonMessage>();
-			message.target = target;
-			message.functionName = functionName;
-		}
-
 		GameObject ui = Obj("ProfileUI");
 
 		// The name input: `type NetworkUsername NAME` submits it; the backend checks the name.
@@ -52,9 +38,9 @@ public static partial class Scene
 		lb.listBG2.AddComponent<UISprite>();
 		row.SetActive(false);
 		lb.listTemplate = lb.listTemplate2 = row;
-		Activate("LeaderboardClose", board, board, false);
+		Activate(Obj("LeaderboardClose", board), board, false);
 		board.SetActive(false);
-		Activate("LeaderboardButton", ui, board, true);
+		Activate(Obj("LeaderboardButton", ui), board, true);
 
 		// The web skin: `type SkinName NAME`, then `click LoadSkinButton` (or RandomSkinButton).
 		GameObject skin = Obj("LoadSkin", ui);
@@ -63,7 +49,7 @@ public static partial class Scene
 		load.errorLabel = Label("SkinError", skin, "Skin not found");
 		load.errorLabel.gameObject.SetActive(false);
 		load.charMats = new Material[] { marine.transform.Find("Body").renderer.sharedMaterial };
-		Message("LoadSkinButton", skin, skin, "Clicked");
-		Message("RandomSkinButton", skin, skin, "ClickedRandom");
+		Message(Obj("LoadSkinButton", skin), skin, "Clicked");
+		Message(Obj("RandomSkinButton", skin), skin, "ClickedRandom");
 	}
 }

@@ -79,6 +79,27 @@ public static partial class Scene
 		return label;
 	}
 
+	/// <summary>
+	/// An NGUI button that switches target on or off when clicked.
+	/// </summary>
+	public static void Activate(GameObject button, GameObject target, bool state)
+	{
+		UIButtonActivate activate = button.AddComponent<UIButtonActivate>();
+		activate.target = target;
+		activate.state = state;
+	}
+
+	/// <summary>
+	/// An NGUI button that sends functionName to target when clicked.
+	/// </summary>
+	public static UIButtonMessage Message(GameObject button, GameObject target, string functionName)
+	{
+		UIButtonMessage message = button.AddComponent<UIButtonMessage>();
+		message.target = target;
+		message.functionName = functionName;
+		return message;
+	}
+
 	public static GUIStyle Style()
 	{
 		GUIStyle style = new GUIStyle();
