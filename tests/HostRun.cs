@@ -1,6 +1,9 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -47,5 +50,50 @@ public class HostRun
 			Assert.True(process.WaitForExit(timeoutSeconds * 1000), "the host did not stop");
 			return output + error.Result;
 		}
+	}
+}
+
+/// <summary>
+/// The servers program (stubs/Servers: SmartFox and web backend stand-ins) on free loopback ports,
+/// until disposed.
+/// </summary>
+public class ServersRun : IDisposable
+{
+	public readonly int sfsPort = FreePort(), webPort = FreePort();
+	readonly Process process;
+
+	public ServersRun()
+	{
+		ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Servers.dll") + "\"");
+		info.RedirectStandardOutput = true;
+		info.Environment["SFS_PORT"] = sfsPort.ToString();
+		info.Environment["WEB_PORT"] = webPort.ToString();
+		process = Process.Start(info);
+		string line;
+		while ((line = process.StandardOutput.ReadLine()) != null && !line.StartsWith("Web backend stand-in listening"))
+		{
+		}
+		Assert.NotNull(line);
+		Task.Run(() => process.StandardOutput.ReadToEnd());
+	}
+
+	public string Proxy
+	{
+		get { return "http://127.0.0.1:" + webPort; }
+	}
+
+	static int FreePort()
+	{
+		TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+		listener.Start();
+		int free = ((IPEndPoint)listener.LocalEndpoint).Port;
+		listener.Stop();
+		return free;
+	}
+
+	public void Dispose()
+	{
+		process.Kill();
+		process.Dispose();
 	}
 }

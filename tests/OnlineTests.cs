@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -21,34 +20,12 @@ public class OnlineTests
 		Environment.SetEnvironmentVariable("GAME_PREFS_FILE", Path.Combine(Path.GetTempPath(), "online-" + Guid.NewGuid().ToString("N") + ".txt"));
 	}
 
-	class Servers : IDisposable
+	class Servers : ServersRun
 	{
-		public readonly int sfsPort = FreePort(), webPort = FreePort();
-		readonly Process process;
-
-		public Servers()
-		{
-			ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Servers.dll") + "\"");
-			info.RedirectStandardOutput = true;
-			info.Environment["SFS_PORT"] = sfsPort.ToString();
-			info.Environment["WEB_PORT"] = webPort.ToString();
-			process = Process.Start(info);
-			Assert.Contains("SmartFox stand-in listening", process.StandardOutput.ReadLine());
-		}
-
-		static int FreePort()
-		{
-			TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-			l.Start();
-			int port = ((IPEndPoint)l.LocalEndpoint).Port;
-			l.Stop();
-			return port;
-		}
-
 		// A copy of the game with 1000 gold and both armours on, on device "device" + name.
 		public Task<string> Play(string name, int delayMs, string commands)
 		{
-			HostRun host = new HostRun { deviceId = "device" + name, proxy = "http://127.0.0.1:" + webPort };
+			HostRun host = new HostRun { deviceId = "device" + name, proxy = Proxy };
 			File.WriteAllText(host.Prefs, "i\tnGold\t1000\ni\tLeftArmorIndex\t1\ni\tRightArmorIndex\t1\n");
 			Environment.SetEnvironmentVariable("SFS_PORT", sfsPort.ToString());
 			return Task.Run(() => { Thread.Sleep(delayMs); return host.Run("frames 3; " + commands); });
@@ -56,13 +33,8 @@ public class OnlineTests
 
 		public string HiScores()
 		{
-			HttpClient web = new HttpClient(new HttpClientHandler { Proxy = new WebProxy("http://127.0.0.1:" + webPort), UseProxy = true });
+			HttpClient web = new HttpClient(new HttpClientHandler { Proxy = new WebProxy(Proxy), UseProxy = true });
 			return web.PostAsync(GlobalManager.serverHighscoreURL, new StringContent("pw=x")).Result.Content.ReadAsStringAsync().Result;
-		}
-
-		public void Dispose()
-		{
-			process.Kill();
 		}
 	}
 

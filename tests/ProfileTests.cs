@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -13,58 +12,14 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The servers program (stubs/Servers) on free loopback ports, for the tests of one class.
-/// </summary>
-public sealed class WebBackendFixture : IDisposable
-{
-	public readonly int port = FreePort();
-	readonly Process process;
-
-	public WebBackendFixture()
-	{
-		ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Servers.dll") + "\"");
-		info.RedirectStandardOutput = true;
-		info.Environment["WEB_PORT"] = port.ToString();
-		info.Environment["SFS_PORT"] = FreePort().ToString();
-		process = Process.Start(info);
-		string line;
-		while ((line = process.StandardOutput.ReadLine()) != null && !line.StartsWith("Web backend stand-in listening"))
-		{
-		}
-		Assert.NotNull(line);
-		Task.Run(() => process.StandardOutput.ReadToEnd());
-	}
-
-	public string Proxy
-	{
-		get { return "http://127.0.0.1:" + port; }
-	}
-
-	static int FreePort()
-	{
-		TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-		listener.Start();
-		int free = ((IPEndPoint)listener.LocalEndpoint).Port;
-		listener.Stop();
-		return free;
-	}
-
-	public void Dispose()
-	{
-		process.Kill();
-		process.Dispose();
-	}
-}
-
-/// <summary>
 /// Jobs 10 and 11: the online profile, name check, results and leaderboard, and skins from the web,
 /// against the web backend stand-in.
 /// </summary>
-public class ProfileTests : IClassFixture<WebBackendFixture>
+public class ProfileTests : IClassFixture<ServersRun>
 {
-	readonly WebBackendFixture web;
+	readonly ServersRun web;
 
-	public ProfileTests(WebBackendFixture web)
+	public ProfileTests(ServersRun web)
 	{
 		this.web = web;
 	}
@@ -81,7 +36,7 @@ public class ProfileTests : IClassFixture<WebBackendFixture>
 	void SendResults(string deviceId, int wins, int matches, int xp)
 	{
 		string url = GlobalManager.serverRankURL;
-		GlobalManager.serverRankURL = "http://127.0.0.1:" + web.port + "/minecraft/battlecraft/updateLevel.php";
+		GlobalManager.serverRankURL = "http://127.0.0.1:" + web.webPort + "/minecraft/battlecraft/updateLevel.php";
 		GlobalManager.userID = Encoding.ASCII.GetString(SHA512.Create().ComputeHash(Encoding.ASCII.GetBytes(deviceId)));
 		try
 		{
