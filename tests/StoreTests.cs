@@ -1,4 +1,7 @@
+using System;
 using System.IO;
+using System.Linq;
+using UnityEngine;
 using Xunit;
 
 /// <summary>
@@ -101,6 +104,36 @@ public class StoreTests
 		Assert.Contains(" Gold: 1000", s[3]);
 		Assert.Contains("nHealthUpgrade = 1", s[3]);
 		Assert.Contains("nGold = 0", s[3]);
+	}
+
+	[Fact]
+	public void RestoreAndRealMoneyWaitWhileAPurchaseRuns()
+	{
+		string output = Host("i nGold 1000").Run(OpenStore + "tap 472 331; " + Restore + GoldPack + "frames 70; prefs");
+		Assert.DoesNotContain("purchase restored", output);
+		Assert.DoesNotContain("GoldPack not paid", output);
+		Assert.Contains("nGold = 0", output);
+		Assert.Contains("nHealthUpgrade = 1", output);
+	}
+
+	// The paid path needs the billing stand-in's test call, so this game runs in the test's own process.
+	[Fact]
+	public void APaidGoldPackGivesItsGold()
+	{
+		string proxy = Environment.GetEnvironmentVariable("http_proxy");
+		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:9");
+		Environment.SetEnvironmentVariable("GAME_PREFS_FILE", new HostRun().Prefs);
+		Environment.SetEnvironmentVariable("GAME_DATA_PATH", Path.Combine(Path.GetTempPath(), "game-test-data"));
+		Scene.Build();
+		int gold = GlobalManager.GetGold();
+		Unibiller.TestCompletePurchase("GoldPack");
+		foreach (string command in (OpenStore + GoldPack + "frames 40").Split("; "))
+			Program.Run(command);
+
+		Environment.SetEnvironmentVariable("http_proxy", proxy);
+		Assert.Equal(gold + 10000, PlayerPrefs.GetInt("nGold"));
+		foreach (GameObject obj in Engine.AllGameObjects.Where(o => o.transform.parent == null).ToList())
+			UnityEngine.Object.DestroyImmediate(obj);
 	}
 
 	[Fact]

@@ -1837,8 +1837,11 @@ public class InGameStore : MonoBehaviour
 	{
 		// Purchasing stays blocked, with the spinner shown, until restoreTransactionsComplete sets
 		// the flag back.
-		Unibiller.restoreTransactions();
-		bCanDoInApp = false;
+		if (CanPurchase())
+		{
+			Unibiller.restoreTransactions();
+			bCanDoInApp = false;
+		}
 	}
 
 	void PurchaseSuccess(PurchasableItem purchaseItem)

@@ -1,5 +1,5 @@
 // Stand-in for Unibill's Unibiller (billing library not available here): a store that takes no payment, so no purchase
-// succeeds unless a test calls TestCompletePurchase.
+// succeeds unless a test's own call to TestCompletePurchase pays for it.
 using System;
 using UnityEngine;
 
@@ -34,8 +34,16 @@ public static class Unibiller
 		if (onBillerReady != null) onBillerReady(UnibillState.SUCCESS);
 	}
 
+	static string s_paidId;
+
 	public static void initiatePurchase(PurchasableItem item, string developerPayload)
 	{
+		if (item.Id == s_paidId)
+		{
+			s_paidId = null;
+			if (onPurchaseComplete != null) onPurchaseComplete(item);
+			return;
+		}
 		Debug.Log("Billing: purchase of " + item.Id + " not paid");
 		if (onPurchaseFailed != null) onPurchaseFailed(item);
 	}
@@ -55,11 +63,9 @@ public static class Unibiller
 		}
 	}
 
-	public static bool TestCompletePurchase(string id)
+	// Only a test calls this: the next purchase of that item is paid.
+	public static void TestCompletePurchase(string id)
 	{
-		PurchasableItem item = Array.Find(catalogue, i => i.Id == id);
-		if (item == null) return false;
-		if (onPurchaseComplete != null) onPurchaseComplete(item);
-		return true;
+		s_paidId = id;
 	}
 }
