@@ -13,6 +13,7 @@ public static partial class Scene
 	public static GameObject globalManager, player, marine, menuRoot, mainCamera, cursor, collisionNodes;
 	public static GameObject menuTwoHand, menuLeftArm, menuRightArm, menuHelmet, menuLeftArmor, menuRightArmor, menuSkin;
 	public static readonly Dictionary<string, GameObject> parts = new Dictionary<string, GameObject>();
+	static TextMesh statText;
 
 	public static void Build()
 	{
@@ -192,6 +193,9 @@ public static partial class Scene
 		Stats stats = part.AddComponent<Stats>();
 		stats.damage = damage;
 		stats.armor = armor;
+		// Its "Damage:" / "Armor:" labels are copies of one TextMesh template, kept under the part.
+		stats.text = statText;
+		stats.statNode = Obj("StatNode", part).transform;
 		CustomPart custom = part.AddComponent<CustomPart>();
 		custom.packNumber = pack;
 		custom.price = 1000;
@@ -243,7 +247,8 @@ public static partial class Scene
 		player.AddComponent<RotatePlayer>();
 
 		marine = Obj("marine", player);
-		marine.AddComponent<ModelSpin>();
+		statText = Prefab("StatText").AddComponent<TextMesh>();
+		statText.gameObject.AddComponent<MeshRenderer>();
 		Animator animator = marine.AddComponent<Animator>();
 		GameObject body3D = Obj("Body", marine);
 		body3D.AddComponent<MeshRenderer>().sharedMaterial = new Material();
@@ -324,6 +329,8 @@ public static partial class Scene
 		create.fScreenPercentX = create.fScreenPercentY = 0.25f;
 		create.skins = new List<Texture2D>();
 		GameObject model = Obj("Model", maker, 0, 0, 2);
+		// The skin's model is on screen only while its strip is open: a one-finger drag spins it.
+		model.AddComponent<ModelSpin>();
 		model.AddComponent<MeshRenderer>().sharedMaterial = new Material();
 		create.matsToChange = new Renderer[] { model.renderer };
 

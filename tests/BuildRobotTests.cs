@@ -34,6 +34,21 @@ public class BuildRobotTests
 	}
 
 	[Fact]
+	public void WornPartsShowTheirStatLabelsOutsideAFight()
+	{
+		// One-handed, the pistol takes the great sword's place; then the helmet from the head strip.
+		string output = new HostRun().Run(Open + "screen; tap 337 73; tap 400 364; tap 198 50; screen; " +
+			"tap 460 435; screen; tap 400 300; tap 750 435; frames 5; screen");
+		string[] s = output.Split("> screen");
+		Assert.Contains("TextMesh StatText(Clone): Damage: 60\n", s[1]);
+		Assert.Contains("TextMesh StatText(Clone): Damage: 20\n", s[2]);
+		Assert.Contains("TextMesh StatText(Clone): Armor: 15\n", s[2]);
+		Assert.DoesNotContain("Damage: 60", s[2]);
+		Assert.DoesNotContain("TextMesh StatText", s[3]);
+		Assert.Contains("TextMesh StatText(Clone): Armor: 15\n", s[4]);
+	}
+
+	[Fact]
 	public void SkinRowAppliesAndSavesItsTextureAndALockedRowOpensTheStore()
 	{
 		HostRun host = new HostRun();

@@ -129,7 +129,7 @@ public class FightTests
 		// Seed 7 rolls speed behind the player (0,0,-3) and cash to its left (-5,0,-3).
 		string output = Run(Armour, Start + "frames 30; objects; drag 100 100 100 21 5; drag 100 21 100 21 45; objects Player; " +
 			"drag 100 100 21 100 5; drag 21 100 21 100 130; objects Player; objects; prefs; " +
-			"tap 550 185; frames 15; objects Player; frames 60; objects Player; drag 700 100 780 100 20; objects Player", "7");
+			"tap 550 185; frames 15; objects Player; frames 60; objects Player; drag 700 100 780 100 20; objects Player; objects marine", "7");
 		string[] o = After(output, "objects");
 		Assert.Matches(@"PowerupSpeed\(Clone\) \(0.0, 0.6, -3.0\)", o[1]);
 		Assert.Matches(@"PowerupCash\(Clone\) \(-5.0, 0.0, -3.0\)", o[1]);
@@ -146,5 +146,7 @@ public class FightTests
 		Assert.InRange(Position(o[6])[1], 0, 0.1f);
 		// The turn pad: a drag to its right edge turns the robot right.
 		Assert.True(Position(o[7])[4] > 30, o[7]);
+		// The model turns only with the robot.
+		Assert.Equal(Regex.Match(o[7], @"rot \(.*?\)").Value, Regex.Match(o[8], @"Player/marine .*? (rot \(.*?\))").Groups[1].Value);
 	}
 }

@@ -27,13 +27,16 @@ public class StartTests
 		string output = host.Run(
 			"tap 45 435; screen; tap 600 100; screen; " +
 			"tap 45 435; tap 125 435; key LeftArrow 12; key UpArrow 7; key Return; objects 2H(Clone); " +
-			"drag 765 325 765 325 200; objects Main Camera; " +
-			"drag 400 100 600 100 10; objects Player");
+			"tap 566 333; drag 400 300 600 300 10; objects Player; objects Model; " +
+			"drag 765 325 765 325 200; objects Main Camera");
 		string[] screens = output.Split("> screen");
 		Assert.Contains("GUITexture BuildMenu", screens[1]);
 		Assert.DoesNotContain("GUITexture BuildMenu", screens[2]);
 		Assert.Contains("Main Camera (0.0, 1.2, -3.0)", output);
 		Assert.Matches(@"\nPlayer \S+ \S+ \S+ screen .* rot \(0\.0, 260\.0, 0\.0\)", output);
 		Assert.Contains("\n2H(Clone) ", output);
+		// The skin strip's model spins with the drag.
+		Assert.DoesNotContain("SkinPreview(Clone)/Model (0.0, 0.0, 2.0) rot (0.0, 0.0, 0.0)", output);
+		Assert.Contains("SkinPreview(Clone)/Model ", output);
 	}
 }
