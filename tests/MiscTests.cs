@@ -13,12 +13,13 @@ public class MiscTests
 	{
 		string output = new HostRun().Run("frames 2; click LanButton; type Players 3; type GameName Arena; click Create; objects Player; "
 			+ "click ServersButton; screen; objects ServerItem(Clone); click ServerItem(Clone); objects Player");
-		// Created: the player stands on the first spawn point; joined with 2 connected: on the third.
+		// Created: the player stands on the first spawn point; joined, the listed count (1, the
+		// server) picks the second.
 		Assert.Contains("Player (-4.5, 0.0, 20.0)", output);
 		Assert.Contains("UILabel Map: Arena", output);
 		Assert.Contains("UILabel PlayerCount: 1/4", output);
 		Assert.Contains("ServerList/Table/ServerItem(Clone)", output);
-		Assert.Contains("Player (1.5, 0.0, 20.0)", output);
+		Assert.Contains("Player (-1.5, 0.0, 20.0)", output);
 	}
 
 	[Fact]
@@ -30,7 +31,10 @@ public class MiscTests
 		Network.InitializeServer(3, 25002, true);
 		MasterServer.RegisterHost("0", "Arena", "Comment");
 		GameObject hosts = (GameObject)Network.Instantiate(prefab, Vector3.zero, Quaternion.identity, 0);
-		Network.Connect(MasterServer.PollHostList()[0]);
+		HostData listed = MasterServer.PollHostList()[0];
+		Network.Connect(listed);
+		Assert.Equal(1, listed.connectedPlayers);
+		Assert.Equal(2, MasterServer.PollHostList()[0].connectedPlayers);
 		GameObject clients = (GameObject)Network.Instantiate(prefab, Vector3.zero, Quaternion.identity, 0);
 
 		Network.Disconnect();

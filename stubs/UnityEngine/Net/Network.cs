@@ -44,6 +44,11 @@ namespace UnityEngine
 		public int port;
 		public bool passwordProtected;
 		public string comment;
+
+		internal HostData Copy()
+		{
+			return (HostData)MemberwiseClone();
+		}
 	}
 
 	public static class Network
@@ -107,7 +112,9 @@ namespace UnityEngine
 			if (client)
 				return NetworkConnectionError.AlreadyConnectedToServer;
 			NetworkConnectionError e = NetworkConnectionError.NoError;
-			if (host == null || !MasterServer.hosts.Contains(host) || !server || host.port != serverPort)
+			// The host data a game holds is the list's copy: the count changes in the list only.
+			HostData listed = host == null ? null : MasterServer.hosts.FirstOrDefault(h => h.port == host.port);
+			if (listed == null || !server || host.port != serverPort)
 				e = NetworkConnectionError.ConnectionFailed;
 			else if (clients.Count >= maxConnections)
 				e = NetworkConnectionError.TooManyConnectedPlayers;
@@ -119,7 +126,7 @@ namespace UnityEngine
 			client = true;
 			clientPlayer = new NetworkPlayer(++nextId, "127.0.0.1", serverPort);
 			clients.Add(clientPlayer);
-			host.connectedPlayers = 1 + clients.Count;
+			listed.connectedPlayers = 1 + clients.Count;
 			Broadcast("OnConnectedToServer", null);
 			Broadcast("OnPlayerConnected", clientPlayer);
 			return e;
@@ -217,7 +224,7 @@ namespace UnityEngine
 
 		public static HostData[] PollHostList()
 		{
-			return hosts.Where(h => requestedType == null || h.gameType == requestedType).ToArray();
+			return hosts.Where(h => requestedType == null || h.gameType == requestedType).Select(h => h.Copy()).ToArray();
 		}
 	}
 }
