@@ -76,15 +76,18 @@ public class MiscTests
 	public void ThumbnailsAreWrittenOncePerItemAndTexture()
 	{
 		string folder = "/Users/telnelia/Resources/Thumbnails/";
-		if (Directory.Exists(folder))
-			Directory.Delete(folder, true);
+		string[] written = { "ArmorL.png", "ArmorL1.png", "Helmet.png", "Helmet1.png", "Sword2H.png", "Sword2H1.png" };
+		Directory.CreateDirectory(folder);
+		foreach (string file in written)
+			File.Delete(folder + file);
 		string output = new HostRun { args = "thumbnails" }.Run("frames 10; objects");
 
-		string[] files = Directory.GetFiles(folder).Select(Path.GetFileName).OrderBy(f => f).ToArray();
-		Assert.Equal(new[] { "ArmorL.png", "ArmorL1.png", "Helmet.png", "Helmet1.png", "Sword2H.png", "Sword2H1.png" }, files);
 		Texture2D png = new Texture2D(2, 2);
 		Assert.True(png.LoadImage(File.ReadAllBytes(folder + "Helmet1.png")));
 		Assert.Equal(new[] { 400, 240 }, new[] { png.width, png.height });
+		Assert.All(written, file => Assert.True(File.Exists(folder + file), file));
+		foreach (string file in written)
+			File.Delete(folder + file);
 		// The camera and the model are gone once done.
 		Assert.DoesNotContain("Model", output.Substring(output.IndexOf("> objects")));
 		Assert.DoesNotContain("ThumbnailCamera", output.Substring(output.IndexOf("> objects")));

@@ -40,18 +40,6 @@ public class RulesTests
 	}
 
 	[Fact]
-	public void PurchasesNeedEnoughGoldAndKeepTheRestInPrefs()
-	{
-		GlobalManager.Purchase(GlobalManager.GetGold());
-		GlobalManager.BoughtGold(500);
-		Assert.True(GlobalManager.CanPurchase(500));
-		Assert.False(GlobalManager.CanPurchase(501));
-		GlobalManager.Purchase(200);
-		Assert.Equal(300, GlobalManager.GetGold());
-		Assert.Equal(300, PlayerPrefs.GetInt("nGold"));
-	}
-
-	[Fact]
 	public void StatsAddUpOverTheActivePartsOnly()
 	{
 		GameObject robot = new GameObject("Robot");

@@ -3,7 +3,6 @@ using UnityEngine;
 
 public class UISprite : MonoBehaviour
 {
-	public string spriteName = string.Empty;
 	float mFill = 1f;
 
 	public float fillAmount

@@ -4,9 +4,4 @@ using System;
 public static class EtceteraAndroidManager
 {
 	public static event Action<string> alertButtonClickedEvent;
-
-	public static void alertButtonClicked(string button)
-	{
-		if (alertButtonClickedEvent != null) alertButtonClickedEvent(button);
-	}
 }

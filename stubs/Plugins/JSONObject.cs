@@ -11,7 +11,6 @@ public class JSONObject
 	public List<JSONObject> list = new List<JSONObject>();
 	public List<string> keys = new List<string>();
 	public string str;
-	public double n;
 	public bool b;
 
 	public JSONObject()
@@ -156,7 +155,6 @@ public class JSONObject
 			while (i < s.Length && "+-.eE0123456789".IndexOf(s[i]) >= 0)
 				i++;
 			str = s.Substring(start, i - start);
-			n = double.Parse(str, CultureInfo.InvariantCulture);
 			type = Type.NUMBER;
 		}
 	}

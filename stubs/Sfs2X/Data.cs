@@ -5,18 +5,7 @@ namespace Sfs2X.Entities.Data
 {
 	public interface ISFSObject
 	{
-		bool ContainsKey(string key);
-		string[] GetKeys();
-		int Size();
-		void PutInt(string key, int val);
-		void PutFloat(string key, float val);
-		void PutBool(string key, bool val);
-		void PutUtfString(string key, string val);
-		void PutIntArray(string key, int[] val);
-		void PutUtfStringArray(string key, string[] val);
 		int GetInt(string key);
-		float GetFloat(string key);
-		bool GetBool(string key);
 		string GetUtfString(string key);
 		int[] GetIntArray(string key);
 		string[] GetUtfStringArray(string key);
@@ -27,32 +16,15 @@ namespace Sfs2X.Entities.Data
 	{
 		internal readonly Dictionary<string, object> data = new Dictionary<string, object>();
 
-		public static SFSObject NewInstance()
-		{
-			return new SFSObject();
-		}
-
 		public bool ContainsKey(string key)
 		{
 			return data.ContainsKey(key);
-		}
-
-		public string[] GetKeys()
-		{
-			return new List<string>(data.Keys).ToArray();
-		}
-
-		public int Size()
-		{
-			return data.Count;
 		}
 
 		public void PutInt(string key, int val) { data[key] = val; }
 		public void PutFloat(string key, float val) { data[key] = val; }
 		public void PutBool(string key, bool val) { data[key] = val; }
 		public void PutUtfString(string key, string val) { data[key] = val; }
-		public void PutIntArray(string key, int[] val) { data[key] = val; }
-		public void PutUtfStringArray(string key, string[] val) { data[key] = val; }
 
 		public int GetInt(string key) { return Get<int>(key); }
 		public float GetFloat(string key) { return Get<float>(key); }

@@ -8,7 +8,6 @@ namespace Sfs2X.Entities
 	{
 		int Id { get; }
 		string Name { get; }
-		bool IsGame { get; }
 		bool IsJoined { get; }
 		bool IsHidden { get; set; }
 		bool IsPasswordProtected { get; set; }
@@ -31,7 +30,6 @@ namespace Sfs2X.Entities
 
 		public int Id { get; private set; }
 		public string Name { get; internal set; }
-		public bool IsGame { get; internal set; }
 		public bool IsJoined { get; internal set; }
 		public bool IsHidden { get; set; }
 		public bool IsPasswordProtected { get; set; }
@@ -59,11 +57,9 @@ namespace Sfs2X.Entities
 	{
 		int Id { get; }
 		string Name { get; }
-		bool IsItMe { get; }
 		bool IsJoinedInRoom(Room room);
 		bool ContainsVariable(string name);
 		UserVariable GetVariable(string name);
-		List<UserVariable> GetVariables();
 	}
 
 	public class SFSUser : User
@@ -96,11 +92,6 @@ namespace Sfs2X.Entities
 			return variables.TryGetValue(name, out v) ? v : null;
 		}
 
-		public List<UserVariable> GetVariables()
-		{
-			return new List<UserVariable>(variables.Values);
-		}
-
 		public override string ToString()
 		{
 			return "[User: " + Name + ", Id: " + Id + ", isMe: " + IsItMe + "]";
@@ -124,11 +115,6 @@ namespace Sfs2X.Entities
 		public Room GetRoomById(int id)
 		{
 			return rooms.Find(r => r.Id == id);
-		}
-
-		public Room GetRoomByName(string name)
-		{
-			return rooms.Find(r => r.Name == name);
 		}
 	}
 }

@@ -68,21 +68,6 @@ namespace Sfs2X.Requests
 		}
 	}
 
-	public class LeaveRoomRequest : BaseRequest
-	{
-		Room room;
-
-		public LeaveRoomRequest(Room room = null)
-		{
-			this.room = room;
-		}
-
-		internal override JsonObject Build(SmartFox sfs)
-		{
-			return new JsonObject { ["r"] = "leave", ["room"] = RoomId(room, sfs) };
-		}
-	}
-
 	public class RoomPermissions
 	{
 		public bool AllowPasswordStateChange;

@@ -64,11 +64,6 @@ namespace Sfs2X
 				listeners[eventType] = d - listener;
 		}
 
-		public void RemoveAllEventListeners()
-		{
-			listeners.Clear();
-		}
-
 		public void Connect(string host, int port)
 		{
 			TcpClient c = new TcpClient();
@@ -147,7 +142,7 @@ namespace Sfs2X
 					connected = true;
 				}
 			}
-			catch (Exception e)
+			catch (Exception)
 			{
 				lock (sendLock)
 				{
@@ -155,9 +150,7 @@ namespace Sfs2X
 						return;
 					client = null;
 				}
-				JsonObject failed = Message(SFSEvent.CONNECTION, "success", false);
-				failed["errorMessage"] = e.Message;
-				Enqueue(failed);
+				Enqueue(Message(SFSEvent.CONNECTION, "success", false));
 				return;
 			}
 			Enqueue(Message(SFSEvent.CONNECTION, "success", true));
@@ -233,7 +226,6 @@ namespace Sfs2X
 					user.IsItMe = true;
 					MySelf = user;
 					p["user"] = user;
-					p["data"] = new Sfs2X.Entities.Data.SFSObject();
 					foreach (JsonNode r in m["rooms"].AsArray())
 						ReadRoom(r);
 					break;
@@ -257,24 +249,11 @@ namespace Sfs2X
 							LastJoinedRoom = null;
 					}
 					break;
-				case SFSEvent.USER_COUNT_CHANGE:
-					p["uCount"] = room.UserCount;
-					p["sCount"] = 0;
-					break;
-				case SFSEvent.USER_VARIABLES_UPDATE:
-					List<string> changed = new List<string>();
-					foreach (JsonNode n in m["changed"].AsArray())
-						changed.Add((string)n);
-					p["changedVars"] = changed;
-					break;
 				case SFSEvent.OBJECT_MESSAGE:
 					p["sender"] = ReadUser(m["sender"]);
 					p["message"] = Wire.Decode(m["msg"]);
 					break;
 			}
-			foreach (string key in new[] { "errorMessage", "errorCode", "reason", "zone", "zoneName" })
-				if (m[key] != null)
-					p[key] = key == "errorCode" ? (object)(int)m[key] : (string)m[key];
 			EventListenerDelegate d;
 			if (listeners.TryGetValue(type, out d) && d != null)
 				d(new SFSEvent(type, p));
@@ -297,7 +276,6 @@ namespace Sfs2X
 				room = new SFSRoom(id, (string)j["name"]);
 				RoomManager.rooms.Add(room);
 			}
-			room.IsGame = (bool)j["game"];
 			room.IsPasswordProtected = (bool)j["locked"];
 			room.MaxUsers = (int)j["max"];
 			room.UserCount = (int)j["count"];

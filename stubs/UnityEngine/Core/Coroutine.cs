@@ -27,8 +27,4 @@ namespace UnityEngine
 			this.seconds = seconds;
 		}
 	}
-
-	public sealed class WaitForEndOfFrame : YieldInstruction
-	{
-	}
 }

@@ -40,7 +40,6 @@ namespace UnityEngine
 		public static string ResourcesFolder { get { return Env("GAME_RESOURCES", Path.Combine(AppContext.BaseDirectory, "Resources")); } }
 		public static string DataPath { get { return Env("GAME_DATA_PATH", Path.GetFullPath("data")); } }
 		public static float FrameTime = 1f / 30f;
-		public static bool QuitRequested;
 
 		public static IEnumerable<GameObject> AllGameObjects
 		{
@@ -122,14 +121,6 @@ namespace UnityEngine
 			foreach (MonoBehaviour mb in behaviours.ToArray())
 				if (mb.started && mb.enableSent && !mb.destroyed)
 					Send(mb, message);
-		}
-
-		internal static void Quit()
-		{
-			foreach (MonoBehaviour mb in behaviours.ToArray())
-				if (mb.awoken && !mb.destroyed)
-					Send(mb, "OnApplicationQuit");
-			QuitRequested = true;
 		}
 
 		// Awake on first activation; OnEnable/OnDisable when "enabled and active in hierarchy" changes.

@@ -14,22 +14,12 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public int layer;
 
-		public GameObject() : this("New Game Object")
-		{
-		}
-
 		public GameObject(string name)
 		{
 			this.name = name;
 			trans = new Transform();
 			Attach(trans);
 			Engine.objects.Add(this);
-		}
-
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (Type t in components)
-				AddComponent(t);
 		}
 
 		internal void Attach(Component c)
@@ -97,11 +87,6 @@ namespace UnityEngine
 				c.gameObject.AddSubtree(list, activeOnly);
 		}
 
-		public bool CompareTag(string tag)
-		{
-			return this.tag == tag;
-		}
-
 		public T AddComponent<T>() where T : Component
 		{
 			return (T)AddComponent(typeof(T));
@@ -133,14 +118,6 @@ namespace UnityEngine
 		public T GetComponent<T>() where T : Component
 		{
 			return (T)GetComponent(typeof(T));
-		}
-
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in components)
-				if (c.GetType().Name == type)
-					return c;
-			return null;
 		}
 
 		public Component[] GetComponents(Type type)
@@ -201,24 +178,6 @@ namespace UnityEngine
 			Engine.SendMessage(this, methodName, value, options);
 		}
 
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			bool got = false;
-			foreach (GameObject g in Subtree())
-				got |= Engine.SendMessage(g, methodName, value, SendMessageOptions.DontRequireReceiver);
-			if (!got && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-		}
-
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			bool got = false;
-			for (Transform t = trans; t != null; t = t.parentT)
-				got |= Engine.SendMessage(t.gameObject, methodName, value, SendMessageOptions.DontRequireReceiver);
-			if (!got && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-
 		public static GameObject Find(string name)
 		{
 			string[] parts = name.Split('/');
@@ -262,13 +221,7 @@ namespace UnityEngine
 		}
 
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
-		public Collider collider { get { return GetComponent<Collider>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
-		public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
-		public GUIText guiText { get { return GetComponent<GUIText>(); } }
 		public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
-		public Animation animation { get { return GetComponent<Animation>(); } }
 	}
 }

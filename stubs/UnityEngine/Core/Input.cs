@@ -19,34 +19,25 @@ namespace UnityEngine
 		public Vector2 position { get; internal set; }
 		public Vector2 deltaPosition { get; internal set; }
 		public float deltaTime { get; internal set; }
-		public int tapCount { get; internal set; }
 		public TouchPhase phase { get; internal set; }
 	}
 
 	public enum KeyCode
 	{
-		None = 0,
 		Backspace = 8,
-		Tab = 9,
 		Return = 13,
 		Escape = 27,
 		Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		Delete = 127,
+		A = 97,
+		D = 100,
+		S = 115,
+		W = 119,
+		X = 120,
+		Z = 122,
 		UpArrow = 273,
 		DownArrow = 274,
 		RightArrow = 275,
-		LeftArrow = 276,
-		RightShift = 303,
-		LeftShift = 304,
-		RightControl = 305,
-		LeftControl = 306,
-		RightAlt = 307,
-		LeftAlt = 308,
-		Mouse0 = 323,
-		Mouse1 = 324,
-		Mouse2 = 325
+		LeftArrow = 276
 	}
 
 	public static class Input
@@ -57,8 +48,6 @@ namespace UnityEngine
 		static Touch[] current = new Touch[0];
 		static readonly HashSet<KeyCode> fedKeys = new HashSet<KeyCode>();
 		static HashSet<KeyCode> held = new HashSet<KeyCode>(), prevHeld = new HashSet<KeyCode>();
-
-		public static bool multiTouchEnabled { get; set; } = true;
 
 		// Host side: a position = one finger down there this frame; null = no finger.
 		public static void FeedTouch(Vector2? position)
@@ -85,7 +74,7 @@ namespace UnityEngine
 				current = new Touch[0];
 			else
 			{
-				Touch t = new Touch { fingerId = 0, tapCount = 1, position = fed ?? lastPos };
+				Touch t = new Touch { fingerId = 0, position = fed ?? lastPos };
 				if (prevFed == null)
 					t.phase = TouchPhase.Began;
 				else if (fed == null)
@@ -125,20 +114,6 @@ namespace UnityEngine
 		public static bool GetMouseButtonUp(int button) { return Phase(button, TouchPhase.Ended); }
 		public static bool GetKey(KeyCode key) { return held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return held.Contains(key) && !prevHeld.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return !held.Contains(key) && prevHeld.Contains(key); }
-		public static bool GetKey(string name) { return GetKey(Key(name)); }
-		public static bool GetKeyDown(string name) { return GetKeyDown(Key(name)); }
-		public static bool GetKeyUp(string name) { return GetKeyUp(Key(name)); }
-
-		static KeyCode Key(string name)
-		{
-			name = name.Replace(" ", "").ToLowerInvariant();
-			if (name.Length == 1 && char.IsDigit(name[0]))
-				return KeyCode.Alpha0 + (name[0] - '0');
-			if (name == "up" || name == "down" || name == "left" || name == "right")
-				name += "arrow";
-			return Enum.TryParse(name, true, out KeyCode k) ? k : KeyCode.None;
-		}
 
 		public static float GetAxis(string axisName)
 		{

@@ -17,11 +17,6 @@ namespace UnityEngine
 			set { if (this is Component c) c.gameObject.name = value; else objName = value; }
 		}
 
-		public int GetInstanceID()
-		{
-			return id;
-		}
-
 		public override string ToString()
 		{
 			return name + " (" + GetType().FullName + ")";
@@ -119,11 +114,6 @@ namespace UnityEngine
 		{
 			return (T)FindObjectOfType(typeof(T));
 		}
-
-		public static T[] FindObjectsOfType<T>() where T : Object
-		{
-			return Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o);
-		}
 	}
 
 	public enum SendMessageOptions
@@ -138,33 +128,8 @@ namespace UnityEngine
 		Self
 	}
 
-	public struct LayerMask
-	{
-		public int value;
-
-		public static implicit operator int(LayerMask m)
-		{
-			return m.value;
-		}
-
-		public static implicit operator LayerMask(int v)
-		{
-			return new LayerMask { value = v };
-		}
-	}
-
 	[AttributeUsage(AttributeTargets.Field)]
 	public class HideInInspector : Attribute
-	{
-	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public class SerializeField : Attribute
-	{
-	}
-
-	[AttributeUsage(AttributeTargets.Class)]
-	public class ExecuteInEditMode : Attribute
 	{
 	}
 
@@ -172,10 +137,6 @@ namespace UnityEngine
 	public class AddComponentMenu : Attribute
 	{
 		public AddComponentMenu(string menuName)
-		{
-		}
-
-		public AddComponentMenu(string menuName, int order)
 		{
 		}
 	}

@@ -41,11 +41,6 @@ namespace UnityEngine
 			return o;
 		}
 
-		public static Object[] LoadAll(string path)
-		{
-			return LoadAll(path, null);
-		}
-
 		public static Object[] LoadAll(string path, Type systemTypeInstance)
 		{
 			path = path.Replace('\\', '/').TrimEnd('/');

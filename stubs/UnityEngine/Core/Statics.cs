@@ -32,7 +32,6 @@ namespace UnityEngine
 
 	public static class SleepTimeout
 	{
-		public const int NeverSleep = -1;
 		public const int SystemSetting = -2;
 	}
 
@@ -49,16 +48,6 @@ namespace UnityEngine
 		{
 			return max <= min ? min : Rng.Next(min, max);
 		}
-
-		public static float Range(float min, float max)
-		{
-			return min + (max - min) * (float)(Rng.Next(0, (1 << 24) + 1) / (double)(1 << 24));
-		}
-
-		public static float value
-		{
-			get { return Range(0f, 1f); }
-		}
 	}
 
 	public static class SystemInfo
@@ -68,20 +57,13 @@ namespace UnityEngine
 
 	public enum RuntimePlatform
 	{
-		OSXEditor = 0,
-		OSXPlayer = 1,
-		WindowsPlayer = 2,
-		WindowsEditor = 7,
-		IPhonePlayer = 8,
 		Android = 11,
-		LinuxPlayer = 13,
 		WP8Player = 20
 	}
 
 	public static class Application
 	{
 		public static bool runInBackground { get; set; }
-		public static bool isEditor { get { return false; } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 
 		public static string persistentDataPath
@@ -93,17 +75,6 @@ namespace UnityEngine
 				return p;
 			}
 		}
-
-		public static void OpenURL(string url)
-		{
-			Debug.Log("Application.OpenURL: " + url);
-		}
-
-		public static void Quit()
-		{
-			Debug.Log("Application.Quit");
-			Engine.Quit();
-		}
 	}
 
 	public static class Debug
@@ -113,29 +84,14 @@ namespace UnityEngine
 			Console.WriteLine(message == null ? "Null" : message.ToString());
 		}
 
-		public static void Log(object message, Object context)
-		{
-			Log(message);
-		}
-
 		public static void LogWarning(object message)
 		{
 			Log("Warning: " + message);
 		}
 
-		public static void LogWarning(object message, Object context)
-		{
-			LogWarning(message);
-		}
-
 		public static void LogError(object message)
 		{
 			Log("Error: " + message);
-		}
-
-		public static void LogError(object message, Object context)
-		{
-			LogError(message);
 		}
 
 		public static void LogException(Exception exception)

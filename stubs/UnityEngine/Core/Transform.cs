@@ -43,12 +43,6 @@ namespace UnityEngine
 			set { rotation = Quaternion.Euler(value); }
 		}
 
-		public Vector3 localEulerAngles
-		{
-			get { return lr.eulerAngles; }
-			set { lr = Quaternion.Euler(value); }
-		}
-
 		public Vector3 forward
 		{
 			get { return rotation * Vector3.forward; }
@@ -74,11 +68,6 @@ namespace UnityEngine
 				Matrix4x4 m = Matrix4x4.TRS(lp, lr, ls);
 				return parentT == null ? m : parentT.localToWorldMatrix * m;
 			}
-		}
-
-		public Matrix4x4 worldToLocalMatrix
-		{
-			get { return localToWorldMatrix.inverse; }
 		}
 
 		public Transform parent
@@ -156,20 +145,6 @@ namespace UnityEngine
 			return Find(name);
 		}
 
-		public void DetachChildren()
-		{
-			foreach (Transform c in children.ToArray())
-				c.parent = null;
-		}
-
-		public bool IsChildOf(Transform p)
-		{
-			for (Transform t = this; t != null; t = t.parentT)
-				if (t == p)
-					return true;
-			return false;
-		}
-
 		public Vector3 TransformPoint(Vector3 v)
 		{
 			Vector3 p = lp + lr * Vector3.Scale(ls, v);
@@ -185,11 +160,6 @@ namespace UnityEngine
 		public Vector3 TransformDirection(Vector3 v)
 		{
 			return rotation * v;
-		}
-
-		public Vector3 InverseTransformDirection(Vector3 v)
-		{
-			return Quaternion.Inverse(rotation) * v;
 		}
 
 		public void Translate(Vector3 translation, Space relativeTo = Space.Self)
@@ -216,30 +186,11 @@ namespace UnityEngine
 			Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo);
 		}
 
-		public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self)
-		{
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			if (relativeTo == Space.Self)
-				lr = lr * q;
-			else
-				rotation = q * rotation;
-		}
-
 		public void RotateAround(Vector3 point, Vector3 axis, float angle)
 		{
 			Quaternion q = Quaternion.AngleAxis(angle, axis);
 			position = point + q * (position - point);
 			rotation = q * rotation;
-		}
-
-		public void LookAt(Transform target)
-		{
-			LookAt(target.position, Vector3.up);
-		}
-
-		public void LookAt(Transform target, Vector3 worldUp)
-		{
-			LookAt(target.position, worldUp);
 		}
 
 		public void LookAt(Vector3 worldPosition)

@@ -12,12 +12,6 @@ namespace UnityEngine
 			extents = size * 0.5f;
 		}
 
-		public Vector3 size
-		{
-			get => extents * 2f;
-			set => extents = value * 0.5f;
-		}
-
 		public Vector3 min
 		{
 			get => center - extents;
@@ -44,52 +38,10 @@ namespace UnityEngine
 			Encapsulate(b.max);
 		}
 
-		public bool Contains(Vector3 p)
-		{
-			Vector3 lo = min, hi = max;
-			return p.x >= lo.x && p.x <= hi.x && p.y >= lo.y && p.y <= hi.y && p.z >= lo.z && p.z <= hi.z;
-		}
-
 		public bool Intersects(Bounds b)
 		{
 			Vector3 lo = min, hi = max, blo = b.min, bhi = b.max;
 			return lo.x <= bhi.x && hi.x >= blo.x && lo.y <= bhi.y && hi.y >= blo.y && lo.z <= bhi.z && hi.z >= blo.z;
-		}
-
-		public bool IntersectRay(Ray ray)
-		{
-			float d;
-			return IntersectRay(ray, out d);
-		}
-
-		// Slab test; distance is 0 when the ray starts inside.
-		public bool IntersectRay(Ray ray, out float distance)
-		{
-			Vector3 lo = min, hi = max, o = ray.origin, dir = ray.direction;
-			float tMin = 0f, tMax = float.MaxValue;
-			distance = 0f;
-			for (int i = 0; i < 3; i++)
-			{
-				if (Mathf.Abs(dir[i]) < 1E-08f)
-				{
-					if (o[i] < lo[i] || o[i] > hi[i])
-						return false;
-					continue;
-				}
-				float t1 = (lo[i] - o[i]) / dir[i], t2 = (hi[i] - o[i]) / dir[i];
-				if (t1 > t2)
-				{
-					float t = t1;
-					t1 = t2;
-					t2 = t;
-				}
-				tMin = Mathf.Max(tMin, t1);
-				tMax = Mathf.Min(tMax, t2);
-				if (tMin > tMax)
-					return false;
-			}
-			distance = tMin;
-			return true;
 		}
 
 		public static bool operator ==(Bounds a, Bounds b) => a.center == b.center && a.extents == b.extents;
@@ -119,8 +71,6 @@ namespace UnityEngine
 			get => m_Direction;
 			set => m_Direction = value.normalized;
 		}
-
-		public Vector3 GetPoint(float distance) => m_Origin + m_Direction * distance;
 		public override string ToString() => "Origin: " + m_Origin + ", Dir: " + m_Direction;
 	}
 }

@@ -4,8 +4,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum NetworkPeerType { Disconnected, Server, Client, Connecting }
-
 	public enum NetworkDisconnection { LostConnection, Disconnected }
 
 	public enum NetworkConnectionError
@@ -16,14 +14,10 @@ namespace UnityEngine
 	public struct NetworkPlayer
 	{
 		readonly int id;
-		public readonly string ipAddress;
-		public readonly int port;
 
-		public NetworkPlayer(int id, string ip, int port)
+		public NetworkPlayer(int id)
 		{
 			this.id = id;
-			ipAddress = ip;
-			this.port = port;
 		}
 
 		public static bool operator ==(NetworkPlayer a, NetworkPlayer b) { return a.id == b.id; }
@@ -35,15 +29,10 @@ namespace UnityEngine
 
 	public class HostData
 	{
-		public bool useNat;
-		public string gameType;
 		public string gameName;
 		public int connectedPlayers;
 		public int playerLimit;
-		public string[] ip;
 		public int port;
-		public bool passwordProtected;
-		public string comment;
 
 		internal HostData Copy()
 		{
@@ -55,14 +44,12 @@ namespace UnityEngine
 	{
 		static bool server, client;
 		static int maxConnections, serverPort, nextId;
-		static NetworkPlayer me = new NetworkPlayer(-1, "127.0.0.1", 0), clientPlayer;
+		static NetworkPlayer me = new NetworkPlayer(-1), clientPlayer;
 		static readonly List<NetworkPlayer> clients = new List<NetworkPlayer>();
 		static readonly List<KeyValuePair<NetworkPlayer, GameObject>> owned = new List<KeyValuePair<NetworkPlayer, GameObject>>();
 
 		public static NetworkPlayer player { get { return me; } }
 		public static bool isServer { get { return server; } }
-		public static bool isClient { get { return client; } }
-		public static NetworkPeerType peerType { get { return server ? NetworkPeerType.Server : client ? NetworkPeerType.Client : NetworkPeerType.Disconnected; } }
 		public static NetworkPlayer[] connections { get { return clients.ToArray(); } }
 		internal static int port { get { return serverPort; } }
 		internal static int maxPlayers { get { return maxConnections; } }
@@ -94,17 +81,10 @@ namespace UnityEngine
 			server = true;
 			maxConnections = connections;
 			serverPort = listenPort;
-			me = new NetworkPlayer(0, "127.0.0.1", listenPort);
+			me = new NetworkPlayer(0);
 			nextId = 0;
 			clients.Clear();
-			Broadcast("OnServerInitialized", null);
 			return NetworkConnectionError.NoError;
-		}
-
-		public static NetworkConnectionError Connect(string ip, int remotePort)
-		{
-			HostData h = MasterServer.hosts.FirstOrDefault(x => x.port == remotePort && x.ip.Contains(ip));
-			return Connect(h);
 		}
 
 		public static NetworkConnectionError Connect(HostData host)
@@ -119,16 +99,11 @@ namespace UnityEngine
 			else if (clients.Count >= maxConnections)
 				e = NetworkConnectionError.TooManyConnectedPlayers;
 			if (e != NetworkConnectionError.NoError)
-			{
-				Broadcast("OnFailedToConnect", e);
 				return e;
-			}
 			client = true;
-			clientPlayer = new NetworkPlayer(++nextId, "127.0.0.1", serverPort);
+			clientPlayer = new NetworkPlayer(++nextId);
 			clients.Add(clientPlayer);
 			listed.connectedPlayers = 1 + clients.Count;
-			Broadcast("OnConnectedToServer", null);
-			Broadcast("OnPlayerConnected", clientPlayer);
 			return e;
 		}
 
@@ -190,7 +165,6 @@ namespace UnityEngine
 	public static class MasterServer
 	{
 		internal static readonly List<HostData> hosts = new List<HostData>();
-		static string requestedType;
 
 		public static void RegisterHost(string gameTypeName, string gameName, string comment)
 		{
@@ -202,8 +176,7 @@ namespace UnityEngine
 			UnregisterHost();
 			hosts.Add(new HostData
 			{
-				gameType = gameTypeName, gameName = gameName, comment = comment, ip = new[] { "127.0.0.1" },
-				port = Network.port, connectedPlayers = 1 + Network.connections.Length, playerLimit = Network.maxPlayers + 1
+				gameName = gameName, port = Network.port, connectedPlayers = 1 + Network.connections.Length, playerLimit = Network.maxPlayers + 1
 			});
 		}
 
@@ -212,19 +185,9 @@ namespace UnityEngine
 			hosts.RemoveAll(h => h.port == Network.port);
 		}
 
-		public static void RequestHostList(string gameTypeName)
-		{
-			requestedType = gameTypeName;
-		}
-
-		public static void ClearHostList()
-		{
-			requestedType = null;
-		}
-
 		public static HostData[] PollHostList()
 		{
-			return hosts.Where(h => requestedType == null || h.gameType == requestedType).Select(h => h.Copy()).ToArray();
+			return hosts.Select(h => h.Copy()).ToArray();
 		}
 	}
 }

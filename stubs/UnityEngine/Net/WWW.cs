@@ -20,11 +20,6 @@ namespace UnityEngine
 		{
 			AddField(fieldName, value);
 		}
-
-		public void AddField(string fieldName, int i)
-		{
-			AddField(fieldName, i.ToString());
-		}
 	}
 
 	public class WWW : IDisposable
@@ -38,8 +33,6 @@ namespace UnityEngine
 
 		public string url { get; private set; }
 		public bool isDone { get { return done; } }
-		public float progress { get { return done ? 1f : 0f; } }
-		public byte[] bytes { get { return data; } }
 		public string error { get { return err; } }
 		public string text { get { return done ? Encoding.UTF8.GetString(data) : string.Empty; } }
 
@@ -85,12 +78,6 @@ namespace UnityEngine
 				}
 				return tex;
 			}
-		}
-
-		public void LoadImageIntoTexture(Texture2D t)
-		{
-			if (done && data.Length > 0)
-				t.LoadImage(data);
 		}
 
 		public void Dispose()

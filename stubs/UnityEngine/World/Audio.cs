@@ -11,7 +11,6 @@ namespace UnityEngine
 
 	public class AudioListener : Behaviour
 	{
-		public static float volume = 1f;
 	}
 
 	public class AudioSource : Behaviour
@@ -24,7 +23,6 @@ namespace UnityEngine
 		public float volume = 1f;
 		public float pitch = 1f;
 		public bool loop;
-		public bool mute;
 		public bool playOnAwake = true;
 		bool playing;
 		float startTime;
@@ -40,11 +38,6 @@ namespace UnityEngine
 				bool main = playing && clip != null && (loop || now < startTime + clip.length / Mathf.Max(Mathf.Abs(pitch), 0.01f));
 				return main || now < oneShotsEnd;
 			}
-		}
-
-		public float time
-		{
-			get { return playing ? Time.time - startTime : 0f; }
 		}
 
 		// The first time the source is seen enabled on an active object it plays if playOnAwake.

@@ -1,25 +1,13 @@
 // Stand-in for the Unity engine's Camera (engine not available here): perspective or orthographic projection, no rendering.
 namespace UnityEngine
 {
-	public enum CameraClearFlags
-	{
-		Skybox = 1,
-		SolidColor = 2,
-		Depth = 3,
-		Nothing = 4
-	}
 
 	public class Camera : Behaviour
 	{
 		public float fieldOfView = 60f;
 		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000f;
 		public bool orthographic;
 		public float orthographicSize = 5f;
-		public float depth;
-		public int cullingMask = -1;
-		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-		public Color backgroundColor = new Color(0.192f, 0.302f, 0.475f, 0f);
 		// Viewport rectangle, 0..1 of the screen.
 		public Rect rect = new Rect(0f, 0f, 1f, 1f);
 		float fixedAspect;
@@ -69,16 +57,6 @@ namespace UnityEngine
 		{
 			get { return fixedAspect > 0f ? fixedAspect : pixelHeight > 0f ? pixelWidth / pixelHeight : 1f; }
 			set { fixedAspect = value; }
-		}
-
-		public void ResetAspect()
-		{
-			fixedAspect = 0f;
-		}
-
-		// Nothing is drawn here.
-		public void Render()
-		{
 		}
 
 		// Screen points have their origin at the bottom left; the ray starts on the near plane.

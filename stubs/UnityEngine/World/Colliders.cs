@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's colliders (engine not available here): boxes, spheres and capsules placed by their transforms.
+// Stand-in for the Unity engine's colliders (engine not available here): boxes and spheres placed by their transforms.
 namespace UnityEngine
 {
 	public abstract class Collider : Component
@@ -27,7 +27,7 @@ namespace UnityEngine
 			get { return WorldBounds(); }
 		}
 
-		// Spheres and capsules answer these from their core segment (Round); boxes override them.
+		// Spheres answer these from their core segment (Round); boxes override them.
 		internal virtual Bounds WorldBounds()
 		{
 			Vector3 a, b;
@@ -54,7 +54,7 @@ namespace UnityEngine
 			return RayRound(o, d, a, b, r, out dist, out normal);
 		}
 
-		// Spheres and capsules: the core segment a-b and the radius. Boxes answer false.
+		// Spheres: the core segment a-b (a single point) and the radius. Boxes answer false.
 		internal virtual bool Round(out Vector3 a, out Vector3 b, out float r)
 		{
 			a = b = Vector3.zero;
@@ -252,29 +252,6 @@ namespace UnityEngine
 			Vector3 s = AbsScale(transform);
 			a = b = transform.TransformPoint(center);
 			r = radius * Mathf.Max(s.x, Mathf.Max(s.y, s.z));
-			return true;
-		}
-	}
-
-	public class CapsuleCollider : Collider
-	{
-		public Vector3 center = Vector3.zero;
-		public float radius = 0.5f;
-		public float height = 2f;
-		// 0 = X, 1 = Y, 2 = Z axis.
-		public int direction = 1;
-
-		internal override bool Round(out Vector3 a, out Vector3 b, out float r)
-		{
-			Vector3 s = AbsScale(transform);
-			Vector3 axis = direction == 0 ? Vector3.right : direction == 2 ? Vector3.forward : Vector3.up;
-			float along = s[direction];
-			r = radius * Mathf.Max(s[(direction + 1) % 3], s[(direction + 2) % 3]);
-			float half = Mathf.Max(0f, height * along * 0.5f - r);
-			Vector3 c = transform.TransformPoint(center);
-			Vector3 w = transform.rotation * axis * half;
-			a = c - w;
-			b = c + w;
 			return true;
 		}
 	}

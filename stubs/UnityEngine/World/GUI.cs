@@ -6,15 +6,8 @@ namespace UnityEngine
 {
 	public enum TextAnchor
 	{
-		UpperLeft,
-		UpperCenter,
-		UpperRight,
 		MiddleLeft,
-		MiddleCenter,
-		MiddleRight,
-		LowerLeft,
-		LowerCenter,
-		LowerRight
+		MiddleCenter
 	}
 
 	// What GUI calls drew this frame, one line each, e.g. "Label [x,y,w,h] text" (GUI coordinates:
@@ -26,14 +19,6 @@ namespace UnityEngine
 
 	public class Font : Object
 	{
-		public Font()
-		{
-		}
-
-		public Font(string name)
-		{
-			this.name = name;
-		}
 	}
 
 	public class GUIStyleState
@@ -54,15 +39,11 @@ namespace UnityEngine
 
 	public class GUIStyle
 	{
-		public string name = string.Empty;
 		public GUIStyleState normal = new GUIStyleState();
 		public GUIStyleState hover = new GUIStyleState();
 		public GUIStyleState active = new GUIStyleState();
-		public GUIStyleState focused = new GUIStyleState();
 		public Font font;
-		public int fontSize;
 		public TextAnchor alignment;
-		public bool wordWrap;
 
 		public GUIStyle()
 		{
@@ -70,21 +51,16 @@ namespace UnityEngine
 
 		public GUIStyle(GUIStyle other)
 		{
-			name = other.name;
 			normal = new GUIStyleState(other.normal);
 			hover = new GUIStyleState(other.hover);
 			active = new GUIStyleState(other.active);
-			focused = new GUIStyleState(other.focused);
 			font = other.font;
-			fontSize = other.fontSize;
 			alignment = other.alignment;
-			wordWrap = other.wordWrap;
 		}
 	}
 
 	public class GUISkin : Object
 	{
-		public Font font;
 	}
 
 	public static class GUI
@@ -92,10 +68,6 @@ namespace UnityEngine
 		public delegate void WindowFunction(int id);
 
 		public static Color color = Color.white;
-		public static Color backgroundColor = Color.white;
-		public static Color contentColor = Color.white;
-		public static int depth;
-		public static bool enabled = true;
 		public static Matrix4x4 matrix = Matrix4x4.identity;
 		static GUISkin s_Skin;
 		// Windows and scroll views: contents are placed relative to them and clipped by them.
@@ -115,9 +87,7 @@ namespace UnityEngine
 			s_Areas.Clear();
 			s_Offset = Vector2.zero;
 			s_Clip = new Rect(0f, 0f, Screen.width, Screen.height);
-			color = backgroundColor = contentColor = Color.white;
-			depth = 0;
-			enabled = true;
+			color = Color.white;
 			matrix = Matrix4x4.identity;
 		}
 
@@ -145,11 +115,6 @@ namespace UnityEngine
 			{
 				(s_Offset, s_Clip) = s_Areas.Pop();
 			}
-		}
-
-		public static void Label(Rect position, string text)
-		{
-			Record("Label", position, text);
 		}
 
 		public static void Label(Rect position, string text, GUIStyle style)
@@ -224,11 +189,6 @@ namespace UnityEngine
 		public static void RotateAroundPivot(float angle, Vector2 pivotPoint)
 		{
 			GUI.matrix = Matrix4x4.TRS(pivotPoint, Quaternion.Euler(0f, 0f, angle), Vector3.one) * Matrix4x4.TRS(-pivotPoint, Quaternion.identity, Vector3.one) * GUI.matrix;
-		}
-
-		public static void ScaleAroundPivot(Vector2 scale, Vector2 pivotPoint)
-		{
-			GUI.matrix = Matrix4x4.TRS(pivotPoint, Quaternion.identity, new Vector3(scale.x, scale.y, 1f)) * Matrix4x4.TRS(-pivotPoint, Quaternion.identity, Vector3.one) * GUI.matrix;
 		}
 	}
 }

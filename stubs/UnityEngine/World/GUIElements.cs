@@ -14,11 +14,6 @@ namespace UnityEngine
 		{
 			return GetScreenRect().Contains(screenPosition);
 		}
-
-		public bool HitTest(Vector3 screenPosition, Camera camera)
-		{
-			return HitTest(screenPosition);
-		}
 	}
 
 	public class GUITexture : GUIElement
@@ -41,20 +36,10 @@ namespace UnityEngine
 	{
 		public string text = string.Empty;
 		public Color color = Color.white;
-		public Vector2 pixelOffset;
-		public Font font;
-		public Material material;
-		public int fontSize;
-		public TextAnchor anchor;
 	}
 
 	public class TextMesh : Component
 	{
 		public string text = string.Empty;
-		public Color color = Color.white;
-		public float characterSize = 1f;
-		public int fontSize;
-		public Font font;
-		public TextAnchor anchor;
 	}
 }

@@ -4,10 +4,6 @@ namespace UnityEngine
 	public struct NavMeshHit
 	{
 		public Vector3 position;
-		public Vector3 normal;
-		public float distance;
-		public int mask;
-		public bool hit;
 	}
 
 	public static class NavMesh
@@ -15,7 +11,7 @@ namespace UnityEngine
 		// There is no mesh: every point is on it.
 		public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
 		{
-			hit = new NavMeshHit { position = sourcePosition, normal = Vector3.up, distance = 0f, mask = areaMask, hit = true };
+			hit = new NavMeshHit { position = sourcePosition };
 			return true;
 		}
 	}
@@ -23,40 +19,12 @@ namespace UnityEngine
 	public class NavMeshAgent : Behaviour
 	{
 		public float speed = 3.5f;
-		public float angularSpeed = 120f;
-		public float acceleration = 8f;
 		public float stoppingDistance;
-		public float radius = 0.5f;
-		public float height = 2f;
 		public bool updatePosition = true;
 		public bool updateRotation = true;
 		bool hasDestination;
 		bool stopped;
 		Vector3 target;
-
-		public Vector3 velocity { get; set; }
-
-		public Vector3 destination
-		{
-			get { return hasDestination ? target : transform.position; }
-			set { SetDestination(value); }
-		}
-
-		public bool hasPath
-		{
-			get { return hasDestination; }
-		}
-
-		public bool pathPending
-		{
-			get { return false; }
-		}
-
-		public bool isStopped
-		{
-			get { return stopped; }
-			set { stopped = value; }
-		}
 
 		// Distance on the ground plane; the agent keeps its own height.
 		public float remainingDistance
@@ -80,25 +48,13 @@ namespace UnityEngine
 			return true;
 		}
 
-		public void ResetPath()
-		{
-			hasDestination = false;
-		}
-
 		public void Stop(bool stopUpdates = false)
 		{
 			stopped = true;
-			velocity = Vector3.zero;
-		}
-
-		public void Resume()
-		{
-			stopped = false;
 		}
 
 		internal void Step(float dt)
 		{
-			velocity = Vector3.zero;
 			float left = remainingDistance;
 			if (!hasDestination || stopped || left <= stoppingDistance || left < 1e-4f)
 			{
@@ -107,7 +63,6 @@ namespace UnityEngine
 			Vector3 dir = target - transform.position;
 			dir.y = 0f;
 			dir /= left;
-			velocity = dir * speed;
 			// As in the engine, the agent stops once it is within its stopping distance, a part of its
 			// last step inside it.
 			if (updatePosition)

@@ -7,7 +7,6 @@ namespace UnityEngine
 	{
 		Force = 0,
 		Impulse = 1,
-		VelocityChange = 2,
 		Acceleration = 5
 	}
 
@@ -37,16 +36,12 @@ namespace UnityEngine
 	public struct ContactPoint
 	{
 		public Vector3 point;
-		public Vector3 normal;
-		public Collider thisCollider;
-		public Collider otherCollider;
 	}
 
 	public class Collision
 	{
 		public Collider collider { get; internal set; }
 		public ContactPoint[] contacts { get; internal set; }
-		public Vector3 relativeVelocity { get; internal set; }
 
 		public Rigidbody rigidbody
 		{
@@ -70,7 +65,6 @@ namespace UnityEngine
 		public Vector3 angularVelocity;
 		public float mass = 1f;
 		public float drag;
-		public float angularDrag = 0.05f;
 		public bool useGravity = true;
 		public bool isKinematic;
 		Vector3 pendingAccel;
@@ -176,7 +170,6 @@ namespace UnityEngine
 	{
 		public const int IgnoreRaycastLayer = 1 << 2;
 		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-		public const int AllLayers = ~0;
 		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 
 		// Enabled colliders on active objects whose layer is in the mask.
@@ -324,7 +317,7 @@ namespace UnityEngine
 			return Nearest(c, a, b, r, out p, out s) <= r + 1e-4f;
 		}
 
-		// Boxes overlap when their world bounds do; a sphere or capsule is tested along its core.
+		// Boxes overlap when their world bounds do; a sphere is tested along its core.
 		internal static bool Overlap(Collider x, Collider y, Bounds bx, Bounds by)
 		{
 			if (!bx.Intersects(by))

@@ -22,7 +22,6 @@ namespace UnityEngine
 
 	public class Renderer : Component
 	{
-		public bool enabled = true;
 		public Material[] sharedMaterials = new Material[0];
 
 		public Material sharedMaterial
@@ -113,11 +112,6 @@ namespace UnityEngine
 
 	public class MeshRenderer : Renderer
 	{
-	}
-
-	public class SkinnedMeshRenderer : Renderer
-	{
-		public Mesh sharedMesh;
 	}
 
 	public class Mesh : Object

@@ -5,17 +5,14 @@ namespace UnityEngine
 {
 	public enum TextureFormat
 	{
-		Alpha8 = 1,
 		RGB24 = 3,
-		RGBA32 = 4,
 		ARGB32 = 5
 	}
 
 	public enum FilterMode
 	{
 		Point = 0,
-		Bilinear = 1,
-		Trilinear = 2
+		Bilinear = 1
 	}
 
 	public enum TextureWrapMode
@@ -28,7 +25,6 @@ namespace UnityEngine
 	{
 		public FilterMode filterMode = FilterMode.Bilinear;
 		public TextureWrapMode wrapMode = TextureWrapMode.Repeat;
-		public int anisoLevel = 1;
 
 		public int width { get; protected set; }
 		public int height { get; protected set; }
@@ -80,11 +76,6 @@ namespace UnityEngine
 			return Color.Lerp(bottom, top, fy);
 		}
 
-		public Color[] GetPixels()
-		{
-			return Array.ConvertAll(pixels, c => (Color)c);
-		}
-
 		public void SetPixel(int x, int y, Color color)
 		{
 			if (x >= 0 && y >= 0 && x < width && y < height)
@@ -95,14 +86,6 @@ namespace UnityEngine
 					c.a = 255;
 				}
 				pixels[y * width + x] = c;
-			}
-		}
-
-		public void SetPixels(Color[] colors)
-		{
-			for (int i = 0; i < pixels.Length && i < colors.Length; i++)
-			{
-				SetPixel(i % width, i / width, colors[i]);
 			}
 		}
 

@@ -124,13 +124,8 @@ namespace UnityEngine
 
 		static Collision MakeCollision(Collider self, Collider other)
 		{
-			Vector3 point = other.ClosestPoint(self.bounds.center);
-			Vector3 normal = self.bounds.center - point;
-			normal = normal.sqrMagnitude > 1e-10f ? normal.normalized : Vector3.up;
-			Rigidbody rs = self.attachedRigidbody, ro = other.attachedRigidbody;
-			Vector3 rel = (rs != null ? rs.velocity : Vector3.zero) - (ro != null ? ro.velocity : Vector3.zero);
-			ContactPoint contact = new ContactPoint { point = point, normal = normal, thisCollider = self, otherCollider = other };
-			return new Collision { collider = other, contacts = new ContactPoint[] { contact }, relativeVelocity = rel };
+			ContactPoint contact = new ContactPoint { point = other.ClosestPoint(self.bounds.center) };
+			return new Collision { collider = other, contacts = new ContactPoint[] { contact } };
 		}
 
 		// To the collider's object, and to its rigidbody's object when that is another one.
