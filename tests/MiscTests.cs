@@ -80,12 +80,14 @@ public class MiscTests
 		Directory.CreateDirectory(folder);
 		foreach (string file in written)
 			File.Delete(folder + file);
+		System.DateTime start = System.DateTime.UtcNow.AddSeconds(-1);
 		string output = new HostRun { args = "thumbnails" }.Run("frames 10; objects");
 
+		string[] files = Directory.GetFiles(folder).Where(f => File.GetLastWriteTimeUtc(f) >= start).Select(Path.GetFileName).OrderBy(f => f).ToArray();
+		Assert.Equal(written, files);
 		Texture2D png = new Texture2D(2, 2);
 		Assert.True(png.LoadImage(File.ReadAllBytes(folder + "Helmet1.png")));
 		Assert.Equal(new[] { 400, 240 }, new[] { png.width, png.height });
-		Assert.All(written, file => Assert.True(File.Exists(folder + file), file));
 		foreach (string file in written)
 			File.Delete(folder + file);
 		// The camera and the model are gone once done.

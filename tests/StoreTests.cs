@@ -117,11 +117,11 @@ public class StoreTests
 	}
 
 	// The paid path needs the billing stand-in's test call, so this game runs in the test's own process.
+	// No proxy is set here: the process's HTTP client keeps the first proxy it sees, and the
+	// profile tests post to the servers program directly.
 	[Fact]
 	public void APaidGoldPackGivesItsGold()
 	{
-		string proxy = Environment.GetEnvironmentVariable("http_proxy");
-		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:9");
 		Environment.SetEnvironmentVariable("GAME_PREFS_FILE", new HostRun().Prefs);
 		Environment.SetEnvironmentVariable("GAME_DATA_PATH", Path.Combine(Path.GetTempPath(), "game-test-data"));
 		Scene.Build();
@@ -130,7 +130,6 @@ public class StoreTests
 		foreach (string command in (OpenStore + GoldPack + "frames 40").Split("; "))
 			Program.Run(command);
 
-		Environment.SetEnvironmentVariable("http_proxy", proxy);
 		Assert.Equal(gold + 10000, PlayerPrefs.GetInt("nGold"));
 		foreach (GameObject obj in Engine.AllGameObjects.Where(o => o.transform.parent == null).ToList())
 			UnityEngine.Object.DestroyImmediate(obj);

@@ -83,7 +83,7 @@ namespace Sfs2X
 
 		public void Disconnect()
 		{
-			Lost(client, "manual");
+			Lost(client);
 		}
 
 		public void Send(BaseRequest request)
@@ -118,7 +118,7 @@ namespace Sfs2X
 					Enqueue(Message(SFSEvent.SOCKET_ERROR, "errorMessage", e.Message));
 				}
 			}
-			Lost(c, "unknown");
+			Lost(c);
 		}
 
 		public void ProcessEvents()
@@ -167,10 +167,10 @@ namespace Sfs2X
 			catch (Exception)
 			{
 			}
-			Lost(c, "unknown");
+			Lost(c);
 		}
 
-		void Lost(TcpClient c, string reason)
+		void Lost(TcpClient c)
 		{
 			bool was;
 			lock (sendLock)
@@ -183,7 +183,7 @@ namespace Sfs2X
 			}
 			c.Close();
 			if (was)
-				Enqueue(Message(SFSEvent.CONNECTION_LOST, "reason", reason));
+				Enqueue(new JsonObject { ["e"] = SFSEvent.CONNECTION_LOST });
 		}
 
 		static JsonObject Message(string type, string key, JsonNode value)
