@@ -157,6 +157,7 @@ public static partial class Scene
 		sm.backgroundMusicBuild = Clip("music_build");
 		sm.backgroundMusicGame = Clip("music_game");
 		sm.gameover = Clip("gameover");
+		sm.playerSource = sound.AddComponent<AudioSource>();
 
 		Text2DSpawn spawn = Obj("Text2DSpawn").AddComponent<Text2DSpawn>();
 		spawn.alertIMG = Tex("GUI/alert");

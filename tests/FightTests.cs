@@ -57,8 +57,9 @@ public class FightTests
 		Assert.Contains("GUIText HelpText", s[2]);
 		Assert.DoesNotContain("GUITexture MenuRoot", s[2]);
 		Assert.Contains("spawning enemies for start of the game", s[2]);
-		// The enemy walked up and hit: 15 damage through armour 16 is 15 / 4.
-		Assert.Contains("] -3", s[3]);
+		// The enemy walked up and hit: 15 damage, doubled for an enemy's weapon, through armour 16
+		// is 30 / 4.
+		Assert.Contains("] -7", s[3]);
 		Assert.Contains("Round 1 Complete", s[3]);
 		Assert.Contains("GUIText Score: Score: 100", s[3]);
 		Assert.Contains("GUIText Gold: Gold: 100", s[3]);
@@ -78,6 +79,9 @@ public class FightTests
 		Assert.DoesNotContain("GUITexture BuildButton", s[10]);
 		Assert.DoesNotMatch(@"(?m)^Enemy\(Clone\) ", s[10]);
 		Assert.Contains("Player (0.0, 0.0, 0.0) screen", s[10]);
+		// The end of a game shows the more-apps button, hidden until then.
+		Assert.DoesNotContain("GUITexture MoreApps", s[2]);
+		Assert.Contains("GUITexture MoreApps", s[10]);
 	}
 
 	[Fact]
@@ -96,6 +100,23 @@ public class FightTests
 		Assert.Contains("Player (0.0, 0.0, 0.0) screen", s[8]);
 		Assert.DoesNotMatch(@"(?m)^Enemy\(Clone\) ", s[8]);
 		Assert.DoesNotContain("nHighscore", s[8]);
+	}
+
+	[Fact]
+	public void ADeadRobotSinksAndTakesNoInputAndAGrenadeHurtsOnlyOnce()
+	{
+		// Without armour the first hit kills; the dead robot tips over and sinks, the move pad
+		// moves it no more. In the next game it walks again.
+		string dead = Run(string.Empty, Start + "frames 170; screen; drag 100 100 100 180 30; objects Player; frames 90; " +
+			Start + "drag 100 100 100 180 20; objects Player");
+		Assert.Contains("Game Over!", After(dead, "screen")[2]);
+		float[] body = Position(After(dead, "objects")[1]);
+		Assert.True(body[1] < -0.3f && body[3] > 80, dead);
+		Assert.True(Position(After(dead, "objects")[2])[2] > 0.3f, dead);
+		// Seed 9 gives the enemy the grenade launcher: its grenade hits the robot and does no
+		// splash damage to it on top.
+		string grenade = Run(Armour, Start + "frames 145; screen", "9");
+		Assert.Contains("UILabel PlayerHealth: 197/200", grenade);
 	}
 
 	[Fact]

@@ -65,7 +65,8 @@ public class OnlineTests
 			Assert.Contains("UILabel WinLoseTitle: You Lost", b);
 			Assert.DoesNotContain("UILabel DamageTaken: 0", b);
 			Assert.Contains("UILabel Money: 0", b);
-			Assert.Contains("nGold = 900", b);
+			// He paid his bet; his body, tipping over as he died, took the cash power-up.
+			Assert.Contains("nGold = 910", b);
 			Assert.Contains("{\"userName\":\"Alice\",\"matches\":1,\"wins\":1,\"level\":1}", servers.HiScores());
 			Assert.Contains("{\"userName\":\"Bob\",\"matches\":1,\"wins\":0", servers.HiScores());
 		}

@@ -28,6 +28,8 @@ public class FreeGold : MonoBehaviour
 	void OnVideoFinished(string key)
 	{
 		int nGold = 200;
+		// The video is over, so the button takes a tap again.
+		bClicked = false;
 
 		// The video callback's key is read as the gold amount; a key that isn't an integer, e.g.
 		// null or "abc", falls back to 200.
@@ -107,6 +109,7 @@ public class FreeGold : MonoBehaviour
 		{
 			return;
 		}
+		bClicked = true;
 
 		GlobalManager.ClickedGUIElement();
 

@@ -18,6 +18,7 @@ public class AttackSynchronizer : MonoBehaviour
     /// </summary>
     private bool sendMode = false;
     private bool receiveMode = false;
+    private bool bRegisteredEvents = false;
 
     public Transform trans;
     public Player player;
@@ -37,11 +38,27 @@ public class AttackSynchronizer : MonoBehaviour
         // enters, so later arrivals learn it.
         ForceUpdate();
 
-        // Add SFSEvent listeners
+        // Add SFSEvent listeners, once however often this is called
         if(s_SmartFox.Connection != null)
         {
+            s_SmartFox.Connection.RemoveEventListener(SFSEvent.ROOM_JOIN, OnJoinRoom);
+            s_SmartFox.Connection.RemoveEventListener(SFSEvent.USER_ENTER_ROOM, OnUserEnterRoom);
             s_SmartFox.Connection.AddEventListener(SFSEvent.ROOM_JOIN, OnJoinRoom);
             s_SmartFox.Connection.AddEventListener(SFSEvent.USER_ENTER_ROOM, OnUserEnterRoom);
+        }
+        bRegisteredEvents = true;
+    }
+
+    void OnDisable()
+    {
+        if (bRegisteredEvents)
+        {
+            if (s_SmartFox.Connection != null)
+            {
+                s_SmartFox.Connection.RemoveEventListener(SFSEvent.ROOM_JOIN, OnJoinRoom);
+                s_SmartFox.Connection.RemoveEventListener(SFSEvent.USER_ENTER_ROOM, OnUserEnterRoom);
+            }
+            bRegisteredEvents = false;
         }
     }
 

@@ -42,6 +42,7 @@ public class BuildPlayer : MonoBehaviour
     private static bool bAnimChanged = false;
     private static List<string> changedAnimNames = new List<string>();
     private static float animTime = 0.0f;
+    private static int s_nTimerFrame = -1;
 	
 	void Awake()
     {
@@ -101,10 +102,23 @@ public class BuildPlayer : MonoBehaviour
 
     }
 	
+	void OnDestroy()
+	{
+		for (int i = 0; i < animators.Length; i++)
+		{
+			s_animation.Remove(animators[i]);
+		}
+	}
+
 	// Update is called once per frame
 	void Update () 
 	{
-		animTime -= Time.deltaTime;
+		// The timer is shared, so it counts down once a frame however many BuildPlayers run.
+		if (s_nTimerFrame != Time.frameCount)
+		{
+			s_nTimerFrame = Time.frameCount;
+			animTime -= Time.deltaTime;
+		}
 	}
 	
 	void LateUpdate () 

@@ -55,11 +55,12 @@ public class ColorPingPong : MonoBehaviour {
 	void Update () {
 		tweenTime += Time.deltaTime * tweenMult;
 
-		// Direction flips once time overshoots either end; the lerp clamps, so the overshoot is
-		// not visible.
+		// Direction flips once time overshoots either end, and time is put back at that end, so a
+		// long frame's overshoot cannot flip it again on the next frame.
 		if (tweenTime > tweenLength || tweenTime < 0)
 		{
 			tweenMult *= -1.0f;
+			tweenTime = Mathf.Clamp(tweenTime, 0, tweenLength);
 		}
 
 		currentColor = Color.Lerp(color1, color2, tweenTime / tweenLength);

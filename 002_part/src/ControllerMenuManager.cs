@@ -21,10 +21,14 @@ public class ControllerMenuManager : MonoBehaviour
 	{
 		loc = new Vector2(Screen.width * 0.5f, Screen.height * 0.5f);
 
-		// Subscribed with no matching unsubscribe, so LateGUI still runs for destroyed instances.
 		GUIManager.lateGUICalls2 += LateGUI;
 
 		prevTime = Time.realtimeSinceStartup;
+	}
+
+	void OnDestroy ()
+	{
+		GUIManager.lateGUICalls2 -= LateGUI;
 	}
 
 	public Vector2 GetCursorLocation()

@@ -526,9 +526,6 @@ public class Enemy : MonoBehaviour {
 		}
 		bAnimChanged = true;
 		changedAnimNames.Add(id);
-		// This is the length of the upcoming state, read from the first animator only; it counts
-		// down in LateUpdate.
-		animTime = anims[0].GetNextAnimatorStateInfo(0).length;
 	}
 
 	void ForcePlay(string id)
@@ -561,9 +558,14 @@ public class Enemy : MonoBehaviour {
 	void LateUpdate()
 	{
 		animTime -= Time.deltaTime;
+		moveSpeedIncreaseTime -= Time.deltaTime;
+		damageIncreaseTime -= Time.deltaTime;
 		if (bAnimChanged)
 		{
 			bAnimChanged = false;
+			// The transition has begun once the animators have updated, so the upcoming state's
+			// length is read here, from the first animator only.
+			animTime = anims[0].GetNextAnimatorStateInfo(0).length;
 		}
 	}
 }

@@ -423,6 +423,8 @@ public class EnterLobby : MonoBehaviour
 		settings.MinPlayersToStartGame = 2;
 		
 		smartFox.Send( new Sfs2X.Requests.Game.CreateSFSGameRequest(settings));
+		// Creating a game room does not join it, so the creator joins it next.
+		smartFox.Send(new Sfs2X.Requests.JoinRoomRequest(SystemInfo.deviceUniqueIdentifier));
 		// Set before the join confirms. OnJoinRoom also sets it by matching the room name.
 		bCreatedRoom = true;
 	}

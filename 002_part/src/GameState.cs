@@ -225,12 +225,12 @@ public class GameState : MonoBehaviour
 		// Transition for level up	
 		if(bTransitioningToNextLevel)
 		{
-			// Comparing the ceiling before and after the decrement fires each message once per
-			// whole second, e.g. 3.0 to 2.98 changes 3 to 3, no alert, but 2.01 to 1.99 changes 3
-			// to 2 and plays countdown2.
-			int nCur = Mathf.CeilToInt(fTransitionTime);
+			// Comparing the whole seconds before and after the decrement, counted up from each
+			// whole second, fires each message once, e.g. 3.0 to 2.98 changes 4 to 3 and plays
+			// countdown3, and 2.01 to 1.99 changes 3 to 2 and plays countdown2.
+			int nCur = Mathf.FloorToInt(fTransitionTime) + 1;
 			fTransitionTime -= Time.deltaTime;
-			int nNext = Mathf.CeilToInt(fTransitionTime);
+			int nNext = Mathf.FloorToInt(fTransitionTime) + 1;
 			
 			if(nCur != nNext)
 			{
@@ -316,6 +316,7 @@ public class GameState : MonoBehaviour
 	
 	void GameStarted(int tier)
 	{
+		nTierLevel = tier;
 		InGameStore.FakeHide();
 		
 		if(s_SmartFox.Connection == null || !s_SmartFox.Connection.IsConnected || s_SmartFox.Connection.MySelf == null) // We are in offline game with no user or server have not found us in a room yet
@@ -360,9 +361,6 @@ public class GameState : MonoBehaviour
         cameraTrans.localPosition = cameraPref.localPosition;
         cameraTrans.localRotation = cameraPref.localRotation;
 		
-		// Set after InitGame may already have run online, so an online start uses the tier left
-		// from before this call.
-		nTierLevel = tier;
 		bPlaying = true;
 		bPlayerWon = false;
 		

@@ -214,6 +214,7 @@ public class GlobalManager : MonoBehaviour
         if (PlayerPrefs.GetInt("bSecondTime") == 0) {
             PlayerPrefs.SetInt("bSecondTime", 1);
             PlayerPrefs.SetString("CharName", "User" + new System.Random().Next());
+            username = PlayerPrefs.GetString("CharName");
             PlayerPrefs.SetInt("SkinIsLocal", 1);
             if (userDataUpdated != null)
                 userDataUpdated();
@@ -335,7 +336,7 @@ public class GlobalManager : MonoBehaviour
 
         yield return www;
 
-        if (result != null) {
+        if (result != null && string.IsNullOrEmpty(www.error)) {
 
             JSONObject obj = new JSONObject(www.text, false);
 

@@ -51,7 +51,7 @@ public class Grenade : MonoBehaviour {
 			CharacterLife healthCmp = c.gameObject.GetComponent<CharacterLife>();
 			float networkDamage = healthCmp.Hit(damage,false,false);
 
-			if (parent.name == "Player" && !Mathf.Approximately(networkDamage, 0.0f))
+			if (parent != null && parent.name == "Player" && !Mathf.Approximately(networkDamage, 0.0f))
 			{
 				c.transform.root.gameObject.SendMessage("SendNetworkHitPoint", c.transform.position);
 				c.transform.root.gameObject.SendMessage("SendNetworkHitDamage", networkDamage);
@@ -88,7 +88,7 @@ public class Grenade : MonoBehaviour {
 
 				if (parent != null && parent.name == "Player" && !Mathf.Approximately(networkDamage, 0.0f))
 				{
-					enemies[i].transform.root.gameObject.SendMessage("SendNetworkHitPoint", c.transform.position);
+					enemies[i].transform.root.gameObject.SendMessage("SendNetworkHitPoint", enemies[i].transform.position);
 					enemies[i].transform.root.gameObject.SendMessage("SendNetworkHitDamage", networkDamage);
 				}
 
@@ -98,7 +98,7 @@ public class Grenade : MonoBehaviour {
 
 		GameObject player = GameObject.FindGameObjectWithTag("Player");
 
-		if (player != parent)
+		if (player != parent && player != c.gameObject)
 		{
 			Vector3 pos = player.transform.position;
 			float dist = Vector3.Distance(pos, transform.position);

@@ -15,7 +15,7 @@ public class LoadSkin : MonoBehaviour
 
 	void Start()
 	{
-		// Caches the first material's texture so ApplicationQuit can put it back on every
+		// Caches the first material's texture so OnApplicationQuit can put it back on every
 		// material.
 		oldTexture = (Texture2D)charMats[0].mainTexture;
 	}
@@ -24,7 +24,7 @@ public class LoadSkin : MonoBehaviour
 	{
 	}
 
-	void ApplicationQuit()
+	void OnApplicationQuit()
 	{
 		foreach (var mat in charMats)
 		{
@@ -131,13 +131,15 @@ public class LoadSkin : MonoBehaviour
 		else
 			return false;
 
-		if (string.IsNullOrEmpty(url.error) && url.texture != null)
+		// Each read of url.texture makes a new texture, so it is read once.
+		Texture2D skin = string.IsNullOrEmpty(url.error) ? url.texture : null;
+		if (skin != null)
 		{
 			PlayerPrefs.SetString("CharSkin", name);
 			PlayerPrefs.SetInt("SkinIsLocal", 0);
 			foreach (var mat in charMats)
 			{
-				mat.mainTexture = url.texture;
+				mat.mainTexture = skin;
 				// Point filtering keeps the low-resolution skin pixels sharp instead of blurred.
 				mat.mainTexture.filterMode = FilterMode.Point;
 			}

@@ -10,6 +10,8 @@ public class MoreApps : MonoBehaviour
 		GlobalManager.doGUIUpdate += doUpdate;
 		GlobalManager.RegisterToSavedState(this.gameObject);
 		GlobalManager.gameEnded += GameOver;
+		// Starts hidden once its handlers are in; the end of a game shows it.
+		this.gameObject.SetActive(false);
 	}
 	
 	void OnDestroy()
@@ -22,7 +24,6 @@ public class MoreApps : MonoBehaviour
 	
 	void OnEnable()
 	{
-		this.gameObject.SetActive(false);
 	}
 	
 	void doUpdate()

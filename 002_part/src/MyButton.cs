@@ -323,7 +323,7 @@ public class MyButton
 	{
         if (enabled)
         {
-            if (GUI.RepeatButton(loc, text))
+            if (GUI.RepeatButton(loc, text, buttonStyle))
             {
                 buttonOn = !buttonOn;
             }
@@ -399,6 +399,7 @@ public class MyButton
 			if (MyInput.g_KeyDown[j])
 			{
 				loc = MyInput.GetInputLocation(j);
+				loc.y = Screen.height - loc.y;
 				if (loc.x < (mine.x + mine.width) && loc.x > mine.x && loc.y < (mine.y + mine.height) && loc.y > mine.y)
 				    return true;
 			}
@@ -609,6 +610,7 @@ public class MyButton
 					fingerIdClicked = -666;
 					
 					loc = MyInput.GetInputLocation(j);
+					loc.y = Screen.height - loc.y;
 					if (loc.x < (mine.x + mine.width) && loc.x > mine.x && loc.y < (mine.y + mine.height) && loc.y > mine.y)
 					{
 						bool okay = true;

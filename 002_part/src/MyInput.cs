@@ -76,6 +76,9 @@ public class MyInput {
 		for(int i = 0; i < g_MaxInputs; i++) {
 			g_KeyDownPrev[i] = g_KeyDown[i];
 			g_ScreenPointPrev[i] = g_ScreenPoint[i];	
+			if(!g_KeyDown[i]) { //up since the last frame, when its release was read: free the slot for any finger
+				n_fingerIDs[i] = -1;
+			}
 		}
 		
 		CheckInput();

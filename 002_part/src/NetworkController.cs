@@ -289,7 +289,7 @@ public class NetworkController : MonoBehaviour {
 	
 	void SendDamageToRemotePlayerObject(ISFSObject data, SFSUser fromUser) {
 		
-		int clientId = NetworkController.GetClient().MySelf.Id;
+		int clientId = smartFoxClient.MySelf.Id;
 		int hitId = data.GetInt("id");
 		if (clientId == hitId) {
 			GameObject player = GameObject.Find("Player");

@@ -31,6 +31,9 @@ public class NetworkTransformReceiver : MonoBehaviour {
 	
 	private void StartReceiving () {
 		lastState = new NetworkTransform(gameObject);
+		// Until the first packet the object holds where it is.
+		newPos = lastState.position;
+		newRot = lastState.rotation;
 		fpsStorage = GameObject.Find("FPS").GetComponent(typeof(FPSStorage)) as FPSStorage;
 		receiveMode = true;
 		interpolationPoint = 0;

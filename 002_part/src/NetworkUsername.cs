@@ -21,6 +21,10 @@ public class NetworkUsername : MonoBehaviour {
         GlobalManager.username = username.text;
         GlobalManager.UpdatedUserData();
 	}
+
+    void OnDestroy () {
+        GlobalManager.userDataUpdated -= DataUpdatedFromServer;
+    }
     
     void DataUpdatedFromServer() {
         username.text = GlobalManager.username;

@@ -29,6 +29,8 @@ public class OtherSynchronizer : MonoBehaviour {
 		ForceUpdate();
 		
         if (s_SmartFox.Connection != null) {
+	        s_SmartFox.Connection.RemoveEventListener(SFSEvent.ROOM_JOIN, OnJoinRoom);
+	        s_SmartFox.Connection.RemoveEventListener(SFSEvent.USER_ENTER_ROOM, OnUserEnterRoom);
 	        s_SmartFox.Connection.AddEventListener(SFSEvent.ROOM_JOIN, OnJoinRoom);
 	        s_SmartFox.Connection.AddEventListener(SFSEvent.USER_ENTER_ROOM, OnUserEnterRoom);
 	    }
@@ -68,6 +70,8 @@ public class OtherSynchronizer : MonoBehaviour {
 	void NetworkSetOther (SFSObject data) {
 		
 		if (receiveMode) {	
+			// A download still running for an older skin message must not overwrite this one.
+			StopAllCoroutines();
 			string GearSkin = data.GetUtfString("GearSkin");
 			string CharSkin = data.GetUtfString("CharSkin");
 			bool skinIsLocal = data.GetBool("SkinIsLocal");
@@ -128,7 +132,9 @@ public class OtherSynchronizer : MonoBehaviour {
 		WWW url = new WWW("http://skins.minecraft.net/MinecraftSkins/"+System.Uri.EscapeDataString(skinName ?? string.Empty)+".png");
 		yield return url;
 		
-		if(!string.IsNullOrEmpty(url.error) || url.texture == null) {
+		// Each read of url.texture makes a new texture, so it is read once.
+		Texture2D skin = string.IsNullOrEmpty(url.error) ? url.texture : null;
+		if(skin == null) {
 			//error, bail out
 		} else {
 			Renderer[] renderers = gameObject.GetComponentsInChildren<Renderer>(true);
@@ -136,7 +142,7 @@ public class OtherSynchronizer : MonoBehaviour {
 				foreach(Material rm in r.materials) {
 					foreach(Material m in skinMats) {
 						if (rm.name == m.name + " (Instance)") {
-							rm.mainTexture = url.texture;
+							rm.mainTexture = skin;
 							rm.mainTexture.filterMode = FilterMode.Point;
 						}
 					}

@@ -266,7 +266,7 @@ public class PartsScroll : MonoBehaviour
 				float frameVelocity = Mathf.Lerp( scrollVelocity, 0, t);
 				scrollPosition.x -= frameVelocity * Time.deltaTime;
 
-				if( t >= inertiaDuration )
+				if( t >= 1.0f )
 				{
 					scrollVelocity = 0;
 				}

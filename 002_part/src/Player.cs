@@ -84,6 +84,11 @@ public class Player : MonoBehaviour {
 	{
 	}
 
+	void OnDestroy()
+	{
+		GlobalManager.gameEnded -= GameEnded;
+	}
+
 	void LateUpdate()
 	{
 
@@ -136,9 +141,9 @@ public class Player : MonoBehaviour {
 			DoUpdate();
 		}
 
-		// Attack, fall and jump are exempt from the ground check. In any other state, no ground
-		// within 2 units along -up starts a fall.
-		if(nState != (int)eState.PLAYER_ATTACK && nState != (int)eState.PLAYER_FALL && nState != (int)eState.PLAYER_JUMP)
+		// Attack, fall, jump and death are exempt from the ground check. In any other state, no
+		// ground within 2 units along -up starts a fall.
+		if(nState != (int)eState.PLAYER_ATTACK && nState != (int)eState.PLAYER_FALL && nState != (int)eState.PLAYER_JUMP && nState != (int)eState.PLAYER_DEATH)
 		{
 			Ray groundRay = new Ray(transform.position, -transform.up);
 		    
@@ -209,6 +214,9 @@ public class Player : MonoBehaviour {
 		// of adding up rotations.
 		localCameraRotation = playerCamera.localRotation;
 		cameraRotation = 0.0f;
+
+		// Each game starts standing, also after a death in the last one.
+		ChangeState(eState.PLAYER_IDLE);
 	}
 
 	private void NetworkPlayerWon()
@@ -359,8 +367,7 @@ public class Player : MonoBehaviour {
 				ChangeState(eState.PLAYER_IDLE);
 			}
 		}
-
-		if(s_bMovePlayer)
+		else if(s_bMovePlayer)
 		{
 			HandleMove();
 		}

@@ -15,7 +15,7 @@ public class SoundManager : MonoBehaviour {
     /// </summary>
     void Start() {
         audioSource = audio;
-        s_playerSource = audioSource;
+        s_playerSource = playerSource;
         PlaySound(eAudioSounds.BUILD);
     }
 

@@ -28,6 +28,8 @@ public class StatsSynchronizer : MonoBehaviour
         bRegisteredEvents = true;
         if (s_SmartFox.Connection != null)
         {
+            s_SmartFox.Connection.RemoveEventListener(SFSEvent.ROOM_JOIN, OnJoinRoom);
+            s_SmartFox.Connection.RemoveEventListener(SFSEvent.USER_ENTER_ROOM, OnUserEnterRoom);
             s_SmartFox.Connection.AddEventListener(SFSEvent.ROOM_JOIN, OnJoinRoom);
             s_SmartFox.Connection.AddEventListener(SFSEvent.USER_ENTER_ROOM, OnUserEnterRoom);
         }
@@ -90,7 +92,7 @@ public class StatsSynchronizer : MonoBehaviour
                 tempStats.armor = data.GetFloat("armor");
                 tempStats.weight = data.GetFloat("weight");
             }
-            if (t == null)
+            else if (t == null)
             {
                 float healthSet = data.GetFloat("life");
                 float newMaxHealth = data.GetFloat("maxLife");
@@ -154,7 +156,7 @@ public class StatsSynchronizer : MonoBehaviour
 			msgLife.PutUtfString("_cmd", "stat");
 			msgLife.PutUtfString("transName", name);
 			msgLife.PutFloat("life", life.health);
-			msgLife.PutFloat("maxLife", life.health);
+			msgLife.PutFloat("maxLife", GlobalManager.GetHealth());
             if (sfs == null)
                 return;
 			sfs.Send(new Sfs2X.Requests.ObjectMessageRequest(msgLife));

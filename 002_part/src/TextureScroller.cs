@@ -333,7 +333,7 @@ public class TextureScroll : MonoBehaviour
 				float frameVelocity = Mathf.Lerp( scrollVelocity, 0, t);
 				scrollPosition.x -= frameVelocity * Time.deltaTime;
 
-				if( t >= inertiaDuration )
+				if( t >= 1.0f )
 				{
 					scrollVelocity = 0;
 				}

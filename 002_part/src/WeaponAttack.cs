@@ -95,8 +95,9 @@ public class WeaponAttack : MonoBehaviour {
 		
 		
 		//non-player weapons (except rocket launchers) start with double damage
+		//(on the damage itself, since each attack sets fmult to its own multiplier)
 		if(!isPlayer && !rocketLauncher){
-			fmult = fmult * 2f;
+			dps = dps * 2f;
 		}
 		
 	}//end Start()
@@ -269,7 +270,7 @@ public class WeaponAttack : MonoBehaviour {
 									Instantiate(Resources.Load("Prefabs/dirt"), hit.point, Quaternion.LookRotation(reflectDir));
 								}
 								if(bFirstRange){
-									transform.root.audio.PlayOneShot(hitEnemy);
+									transform.root.audio.PlayOneShot(hitDirt);
 								}
 							}else if(hit.transform.tag == "metal"){
 								if(bFirstRange){

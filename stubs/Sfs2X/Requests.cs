@@ -200,10 +200,10 @@ namespace Sfs2X.Requests.Game
 		}
 	}
 
-	// The creator joins the game room it creates.
+	// Creating a game room does not join it: the creator sends its own join.
 	public class CreateSFSGameRequest : CreateRoomRequest
 	{
-		public CreateSFSGameRequest(SFSGameSettings settings) : base(settings, true)
+		public CreateSFSGameRequest(SFSGameSettings settings) : base(settings)
 		{
 		}
 	}
