@@ -60,17 +60,20 @@ public class StoreTests
 	[Fact]
 	public void APriceFollowsTheLevelAndTheLastLevelRemovesTheCell()
 	{
-		string output = Host("i nGold 9000;i nHealthUpgrade 3").Run(OpenStore + "screen; " + Cell2 + "screen; " +
-			Cell2 + "screen; prefs");
+		string output = Host("i nGold 10000;i nHealthUpgrade 3").Run(OpenStore + "screen; " + Cell2 + "screen; " +
+			Cell2 + "screen; " + Cell2 + "screen; prefs");
 		string[] s = Screens(output);
 		Assert.Contains("Upgrade Health: Lv 4 / 4000 gold", s[1]);
 		Assert.Contains("Upgrade Health: Lv 5 / 5000 gold", s[2]);
-		Assert.Contains(" Gold: 5000", s[2]);
+		Assert.Contains(" Gold: 6000", s[2]);
 		// Level 5 is the table's last: the cell goes and speed takes its place.
 		Assert.DoesNotContain("Upgrade Health", s[3]);
 		Assert.Contains("Label [400,80,144,48] Upgrade Speed: Lv 1", s[3]);
-		Assert.Contains("nHealthUpgrade = 5", s[3]);
-		Assert.Contains("nGold = 0", s[3]);
+		// A bought speed level is priced like the health one.
+		Assert.Contains("Upgrade Speed: Lv 2 / 2000 gold", s[4]);
+		Assert.Contains("nHealthUpgrade = 5", s[4]);
+		Assert.Contains("nSpeedUpgrade = 1", s[4]);
+		Assert.Contains("nGold = 0", s[4]);
 	}
 
 	[Fact]
