@@ -26,12 +26,12 @@ public class OneHandMenu : MonoBehaviour
     {
         if (PlayerPrefs.GetInt("bOneHanded") != 0)
         {
-            GameObject[] optionalPassInObjects = this.LeftArm.GetComponent<SpawnScrollbar>().optionalPassInObjects;
+            GameObject[] leftObjects = this.LeftArm.GetComponent<SpawnScrollbar>().optionalPassInObjects;
             GameObject[] rightObjects = this.RightArm.GetComponent<SpawnScrollbar>().optionalPassInObjects;
             // The saved arm indexes must lie within each arm's optionalPassInObjects array.
-            if ((optionalPassInObjects != null) && (optionalPassInObjects[PlayerPrefs.GetInt("LeftArmIndex")] != null))
+            if ((leftObjects != null) && (leftObjects[PlayerPrefs.GetInt("LeftArmIndex")] != null))
             {
-                optionalPassInObjects[PlayerPrefs.GetInt("LeftArmIndex")].SetActive(true);
+                leftObjects[PlayerPrefs.GetInt("LeftArmIndex")].SetActive(true);
             }
             if ((rightObjects != null) && (rightObjects[PlayerPrefs.GetInt("RightArmIndex")] != null))
             {
@@ -109,11 +109,11 @@ public class OneHandMenu : MonoBehaviour
                 twoHandObjs[i].SetActive(false);
             }
         }
-        GameObject[] optionalPassInObjects = this.LeftArm.GetComponent<SpawnScrollbar>().optionalPassInObjects;
+        GameObject[] leftObjects = this.LeftArm.GetComponent<SpawnScrollbar>().optionalPassInObjects;
         GameObject[] rightObjects = this.RightArm.GetComponent<SpawnScrollbar>().optionalPassInObjects;
-        if ((optionalPassInObjects != null) && optionalPassInObjects[PlayerPrefs.GetInt("LeftArmIndex")])
+        if ((leftObjects != null) && leftObjects[PlayerPrefs.GetInt("LeftArmIndex")])
         {
-            optionalPassInObjects[PlayerPrefs.GetInt("LeftArmIndex")].SetActive(true);
+            leftObjects[PlayerPrefs.GetInt("LeftArmIndex")].SetActive(true);
         }
         if ((rightObjects != null) && (rightObjects[PlayerPrefs.GetInt("RightArmIndex")] != null))
         {

@@ -58,7 +58,7 @@ public class SaveScreenshot : MonoBehaviour
         // Reads the screen only after this object's own camera has rendered.
         if (Camera.current == base.camera)
         {
-            this.thumbnail.ReadPixels(new Rect(0f, 0f, (float) Screen.width, (float) Screen.height), 0, 0);
+            this.thumbnail.ReadPixels(new Rect(0f, 0f, Screen.width, Screen.height), 0, 0);
             this.thumbnail.Apply();
             Texture2D prevTexture = this.thumbnail;
             for (int i = 0; i < this.thumbs.Count; i++)
@@ -71,7 +71,7 @@ public class SaveScreenshot : MonoBehaviour
                         // Each level samples the previous one at twice the coordinate. The PNG
                         // comes from the smallest level, or from the full capture when there are
                         // no levels.
-                        targetTex.SetPixel(x, y, prevTexture.GetPixelBilinear((x * 2f) / ((float) prevTexture.width), (y * 2f) / ((float) prevTexture.height)));
+                        targetTex.SetPixel(x, y, prevTexture.GetPixelBilinear((x * 2f) / prevTexture.width, (y * 2f) / prevTexture.height));
                     }
                 }
                 targetTex.Apply();
@@ -83,7 +83,7 @@ public class SaveScreenshot : MonoBehaviour
             {
                 // Version 0 keeps the bare name and later versions append the number, e.g. "item",
                 // "item1".
-                name = name + string.Empty + this.textureVersion;
+                name = name + this.textureVersion;
             }
             File.WriteAllBytes("/Users/telnelia/Resources/" + this.outFolder + name + ".png", bytes);
             this.textureVersion++;
