@@ -132,13 +132,13 @@ public class GlobalManager : MonoBehaviour
 	}
 
 	public static int CalculateRank(){
-		int oldRanking = GlobalManager.enemyRank;
-		int newRanking = GlobalManager.ranking;
+		int enemyRanking = GlobalManager.enemyRank;
+		int myRanking = GlobalManager.ranking;
 		
-		int diff = Mathf.Abs(oldRanking-newRanking);
+		int diff = Mathf.Abs(enemyRanking-myRanking);
 
 		int earnedXP;
-		if(oldRanking > newRanking)
+		if(enemyRanking > myRanking)
 			earnedXP = diff;
 		else
 			earnedXP = 1;
@@ -618,8 +618,8 @@ public class GlobalManager : MonoBehaviour
 		return PlayerPrefs.GetInt(armorUpgradePlayerPrefs[armorIndex]);
 	}
 
-	public static int GetArmorAtLevel(int weapIndex, int upgradeIndex) {
-		return armorUpgrades[weapIndex].arr[upgradeIndex];
+	public static int GetArmorAtLevel(int armorIndex, int upgradeIndex) {
+		return armorUpgrades[armorIndex].arr[upgradeIndex];
 	}
 
     public static int GetArmorAtLevel(string armorName, int upgradeIndex) {

@@ -64,7 +64,7 @@ public class InGameStore : MonoBehaviour
 	public Vector2 closeButtonSize;
 	static MyButton closeButton;
 	static MyLabel goldLabel;
-	static MyButton goldButton;
+	static MyButton restoreButton;
 	private static Texture2D completePopupTex;
 	private static UnityEngine.GUIStyle globalStyle;
 	static MyLabel storeTitle;
@@ -191,7 +191,7 @@ public class InGameStore : MonoBehaviour
 		gridlineSize = new Vector2(fontHeight * 0.25f, fontHeight * 0.25f);
 		storeItemTitleHeight = storeItemSize.height * 0.25f;
 		goldLabel = new MyLabel(new Rect(storeInsideArea.x, storeInsideArea.y, storeInsideArea.width * 0.25f, storeInsideArea.height * 0.1f), " Gold: " + GlobalManager.GetGold(), new Color(1.0f, 0.5f, 0.0f, 1.0f));
-		goldButton = new MyButton(new Rect(storeInsideArea.x + storeInsideArea.width * 0.75f, storeInsideArea.y, storeInsideArea.width * 0.25f, storeInsideArea.height * 0.1f), Localization.Get("K_Restore"), false, false, buttonBG, RestoreTransactions, new ArrayList());
+		restoreButton = new MyButton(new Rect(storeInsideArea.x + storeInsideArea.width * 0.75f, storeInsideArea.y, storeInsideArea.width * 0.25f, storeInsideArea.height * 0.1f), Localization.Get("K_Restore"), false, false, buttonBG, RestoreTransactions, new ArrayList());
 		closeButton = new MyButton(new Rect(storeBoundary.x + storeInsideArea.width * (1.0f - closeButtonSize.x), storeBoundary.y, storeBoundary.width * closeButtonSize.x, storeBoundary.width * closeButtonSize.y), string.Empty, false, false, closeTexture, HideFunc, new ArrayList());
 
 		Unibiller.onBillerReady += OnBillingReady;
@@ -1318,13 +1318,13 @@ public class InGameStore : MonoBehaviour
 		// 2000 * 0.5 * 2 = 2000 for the next step.
 		price = (int)(GlobalManager.s_weaponPurchasePrices[index] * (0.5f * (newUpgradeLevel + 1)));
 
-		StoreItemLabel priceLabel = (StoreItemLabel)mastStoreItem.otherLabels[1];
+		StoreItemLabel statsLabel = (StoreItemLabel)mastStoreItem.otherLabels[1];
 		StoreItemLabel nameLabel = (StoreItemLabel)mastStoreItem.otherLabels[0];
 		nameLabel.guiItem.text =
 			GlobalManager.weaponUpgradeStoreNames[index] + ": Lv " +
 				(newUpgradeLevel + 1) + '\n' +
 				price + " gold";
-		priceLabel.guiItem.text =
+		statsLabel.guiItem.text =
 			"Damage:\n" + GlobalManager.GetDamageAtLevel(index, newUpgradeLevel) +
 				" -> " +
 				GlobalManager.GetDamageAtLevel(index, newUpgradeLevel + 1);
@@ -1338,13 +1338,13 @@ public class InGameStore : MonoBehaviour
 		int price;
 		price = (int)(GlobalManager.armorPurchasePrices[index] * (0.5f * (newUpgradeLevel + 1)));
 
-		StoreItemLabel priceLabel = (StoreItemLabel)mastStoreItem.otherLabels[1];
+		StoreItemLabel statsLabel = (StoreItemLabel)mastStoreItem.otherLabels[1];
 		StoreItemLabel nameLabel = (StoreItemLabel)mastStoreItem.otherLabels[0];
 		nameLabel.guiItem.text =
 			GlobalManager.armorUpgradeStoreNames[index] + ": Lv " +
 				(newUpgradeLevel + 1) + '\n' +
 				price + " gold";
-		priceLabel.guiItem.text =
+		statsLabel.guiItem.text =
 			"Armor:\n" + GlobalManager.GetArmorAtLevel(index, newUpgradeLevel) +
 				" -> " +
 				GlobalManager.GetArmorAtLevel(index, newUpgradeLevel + 1);
@@ -1358,12 +1358,12 @@ public class InGameStore : MonoBehaviour
 		// = 3000, the same 1000 * (level + 1) that InitStore asks.
 		int price = newUpgradeLevel * 1000;
 
-		StoreItemLabel priceLabel = (StoreItemLabel)mastStoreItem.otherLabels[1];
+		StoreItemLabel statsLabel = (StoreItemLabel)mastStoreItem.otherLabels[1];
 		StoreItemLabel nameLabel = (StoreItemLabel)mastStoreItem.otherLabels[0];
 		nameLabel.guiItem.text = "Upgrade Health: Lv " +
 				(newUpgradeLevel) + '\n' +
 				price + " gold";
-		priceLabel.guiItem.text =
+		statsLabel.guiItem.text =
 			"Health:\n" + GlobalManager.GetHealth(GlobalManager.GetHealthUpgradeLevel()) +
 				" -> " +
 				GlobalManager.GetHealth(GlobalManager.GetHealthUpgradeLevel() + 1);
@@ -1376,12 +1376,12 @@ public class InGameStore : MonoBehaviour
 
 		int price = newUpgradeLevel * 1000;
 
-		StoreItemLabel priceLabel = (StoreItemLabel)mastStoreItem.otherLabels[1];
+		StoreItemLabel statsLabel = (StoreItemLabel)mastStoreItem.otherLabels[1];
 		StoreItemLabel nameLabel = (StoreItemLabel)mastStoreItem.otherLabels[0];
 		nameLabel.guiItem.text = "Upgrade Speed: Lv " +
 				(newUpgradeLevel) + '\n' +
 				price + " gold";
-		priceLabel.guiItem.text =
+		statsLabel.guiItem.text =
 			"Speed:\n" + GlobalManager.GetSpeed(GlobalManager.GetSpeedUpgradeLevel()) +
 				" -> " +
 				GlobalManager.GetSpeed(GlobalManager.GetSpeedUpgradeLevel() + 1);
@@ -1679,8 +1679,8 @@ public class InGameStore : MonoBehaviour
 		goldLabel.loc.x = storeInsideArea.x - transitionSize.x * (showTime / showTimeMax) * showDir.x;
 		goldLabel.loc.y = storeInsideArea.y - storeTitleArea.height - transitionSize.y * (showTime / showTimeMax) * showDir.y;
 		//move restore transactions button
-		goldButton.loc.x = storeInsideArea.x - transitionSize.x * (showTime / showTimeMax) * showDir.x + storeInsideArea.width * 0.75f;
-		goldButton.loc.y = storeInsideArea.y - storeTitleArea.height - transitionSize.y * (showTime / showTimeMax) * showDir.y;
+		restoreButton.loc.x = storeInsideArea.x - transitionSize.x * (showTime / showTimeMax) * showDir.x + storeInsideArea.width * 0.75f;
+		restoreButton.loc.y = storeInsideArea.y - storeTitleArea.height - transitionSize.y * (showTime / showTimeMax) * showDir.y;
 
 		//move close boundary button
 		closeButton.loc.x = storeBoundary.x - transitionSize.x * (showTime / showTimeMax) * showDir.x + storeBoundary.width - storeBoundary.width * closeButtonSize.x * 0.5f;
@@ -1787,7 +1787,7 @@ public class InGameStore : MonoBehaviour
 			GUIManager.Remove(backgroundTexButton);
 			GUIManager.Remove(storeTitle);
 			GUIManager.Remove(goldLabel);
-			GUIManager.Remove(goldButton);
+			GUIManager.Remove(restoreButton);
 			GUIManager.Remove(closeButton);
 			int n = 0;
 			int currIndx = nStorePageIndex * maxItemsX * maxItemsY;
@@ -1882,7 +1882,7 @@ public class InGameStore : MonoBehaviour
 			backgroundTexButton.color.a = 0.75f;
 			GUIManager.Add(storeTitle, 10, TextAnchor.MiddleCenter, titleFont);
 			GUIManager.Add(goldLabel, 10, TextAnchor.MiddleLeft, s_defaultStoreButtonBG, styleFont);
-			GUIManager.Add(goldButton, 10, labelColor, styleFont);
+			GUIManager.Add(restoreButton, 10, labelColor, styleFont);
 			GUIManager.Add(closeButton, 10, labelColor, styleFont);
 
 			//figure out which objects to show according to what page we are on
@@ -1959,8 +1959,8 @@ public class InGameStore : MonoBehaviour
 				}
 				for (j = 0; j < button.otherLabels.Count; ++j)
 				{
-					StoreItemLabel texStore = (StoreItemLabel)button.otherLabels[j];
-					GUIManager.Remove(texStore.guiItem);
+					StoreItemLabel labelStore = (StoreItemLabel)button.otherLabels[j];
+					GUIManager.Remove(labelStore.guiItem);
 				}
 				masterButtons.RemoveAt(indx);
 				break;
@@ -1996,8 +1996,8 @@ public class InGameStore : MonoBehaviour
 				}
 				for (j = 0; j < button.otherLabels.Count; ++j)
 				{
-					StoreItemLabel texStore = (StoreItemLabel)button.otherLabels[j];
-					GUIManager.Remove(texStore.guiItem);
+					StoreItemLabel labelStore = (StoreItemLabel)button.otherLabels[j];
+					GUIManager.Remove(labelStore.guiItem);
 				}
 				masterButtons.RemoveAt(indx);
 				break;

@@ -134,8 +134,8 @@ public class NetworkController : MonoBehaviour {
 		SFSUser fromUser = (SFSUser)e.Params["sender"];
 		int fromId = fromUser.Id;
 		
-		string hashLookup = data.GetUtfString("_cmd");
-		switch (hashLookup) {
+		string cmd = data.GetUtfString("_cmd");
+		switch (cmd) {
             case "t":
                 SendTransformToRemotePlayerObject(data, fromUser);
                 break;
@@ -325,12 +325,12 @@ public class NetworkController : MonoBehaviour {
 	
 	void ForceSendTransform(ISFSObject data) {
 		if (data.GetInt("to_uid") == smartFoxClient.MySelf.Id) {
-			GameObject remotePlayer = GameObject.Find("Player");
-			if (remotePlayer) {
-				remotePlayer.SendMessage("ForceSendTransform");
+			GameObject player = GameObject.Find("Player");
+			if (player) {
+				player.SendMessage("ForceSendTransform");
 			}
-			if (remotePlayer) {
-				remotePlayer.SendMessage("ForceUpdate");
+			if (player) {
+				player.SendMessage("ForceUpdate");
 			}
 		}
 		

@@ -38,10 +38,10 @@ public class SoundSynchronizer : MonoBehaviour
         receiveMode = true;
     }
 
-    void NetworkSetName(SFSObject name)
+    void NetworkSetName(SFSObject data)
     {
         if (textName != null)
-            textName.text = name.GetUtfString("name");
+            textName.text = data.GetUtfString("name");
     }
 
     void NetworkPlaySound(string name)
@@ -61,9 +61,9 @@ public class SoundSynchronizer : MonoBehaviour
         sfs.Send(new Sfs2X.Requests.ObjectMessageRequest(msg));
     }
 
-    void NetworkPlaySound(SFSObject name)
+    void NetworkPlaySound(SFSObject data)
     {
-        soundObject.SendMessage("PlaySound", name.GetUtfString("name"));
+        soundObject.SendMessage("PlaySound", data.GetUtfString("name"));
     }
 
     void NetworkStopSound(string name)
@@ -83,12 +83,12 @@ public class SoundSynchronizer : MonoBehaviour
         sfs.Send(new Sfs2X.Requests.ObjectMessageRequest(msg));
     }
 
-    void NetworkStopSound(SFSObject name)
+    void NetworkStopSound(SFSObject data)
     {
         if (s_SmartFox.Connection == null)
             return;
 
-        soundObject.SendMessage("StopSound", name.GetUtfString("name"));
+        soundObject.SendMessage("StopSound", data.GetUtfString("name"));
     }
 
     void ForceUpdate()

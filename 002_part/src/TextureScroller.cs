@@ -89,14 +89,14 @@ public class TextureScroll : MonoBehaviour
 		int count = 0;
 		
 		
-		List<int> indices = new List<int>();
-		List<int> counts = new List<int>();
+		List<int> unlockedIndices = new List<int>();
+		List<int> unlockedCounts = new List<int>();
 		List<int> lockedIndices = new List<int>();
 		List<int> lockedCounts = new List<int>();
 		
 		
-		// counts holds the running total after each folder. Folders of 3 and 4 textures store 3
-		// and 7, and the later passes number their items from these values.
+		// unlockedCounts and lockedCounts hold the running total after each folder. Folders of 3 and 4
+		// textures store 3 and 7, and the later passes number their items from these values.
 		for(int p = 0;p<folders.Length;++p)
 		{
 			Object[] list = Resources.LoadAll(folders[p],typeof(Texture2D));
@@ -110,32 +110,32 @@ public class TextureScroll : MonoBehaviour
 			}
 			else
 			{
-				indices.Add(p);
-				counts.Add(count);
+				unlockedIndices.Add(p);
+				unlockedCounts.Add(count);
 			}
 		}
 		// Unlocked folders are added before locked ones. The saved BaseTex index follows this
 		// order, which shifts when a folder unlocks.
-		for(int q = 0;q < indices.Count;++q)
+		for(int q = 0;q < unlockedIndices.Count;++q)
 		{
-			int startIdex = indices[q];
-			count = counts[q];
-			Object[] list = Resources.LoadAll(folders[startIdex],typeof(Texture2D));
+			int folderIndex = unlockedIndices[q];
+			count = unlockedCounts[q];
+			Object[] list = Resources.LoadAll(folders[folderIndex],typeof(Texture2D));
 			foreach (Texture2D applyTex in list)
 			{	
-				LoadItem((float)(count+1) * 0.25f,startIdex,count,this.gameObject.name,applyTex);
+				LoadItem((float)(count+1) * 0.25f,folderIndex,count,this.gameObject.name,applyTex);
 				count++;
 			}
 			
 		}
 		for(int m = 0;m < lockedIndices.Count;++m)
 		{
-			int startIdex = lockedIndices[m];
+			int folderIndex = lockedIndices[m];
 			count = lockedCounts[m];
-			Object[] list = Resources.LoadAll(folders[startIdex],typeof(Texture2D));
+			Object[] list = Resources.LoadAll(folders[folderIndex],typeof(Texture2D));
 			foreach (Texture2D applyTex in list)
 			{	
-				LoadItem((float)(count+1) * 0.25f,startIdex,count,this.gameObject.name,applyTex);
+				LoadItem((float)(count+1) * 0.25f,folderIndex,count,this.gameObject.name,applyTex);
 				count++;
 			}
 			

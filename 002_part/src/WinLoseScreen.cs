@@ -22,16 +22,15 @@ public class WinLoseScreen : MonoBehaviour
 		damageDealtLabel.text = ((int)damageStat.fDamageGiven).ToString();
 		
 		int seconds = ((int)timeStat.fGameRunTime);
-		int minutes = seconds;
-		seconds = 0;
-		while(minutes >= 60)
+		int minutes = 0;
+		while(seconds >= 60)
 		{
-			minutes -= 60;
-			seconds++;
+			seconds -= 60;
+			minutes++;
 		}
 
-		timeLabel.text = seconds.ToString() + ":";
-		timeLabel.text += (minutes < 10 ? "0" : string.Empty) + minutes.ToString();
+		timeLabel.text = minutes.ToString() + ":";
+		timeLabel.text += (seconds < 10 ? "0" : string.Empty) + seconds.ToString();
 		
 		xpLabel.text = "0";
 		

@@ -31,11 +31,11 @@ public static class s_SmartFox
     {
         if (smartFox.MySelf != null)
         {
-            UserVariable user = new SFSUserVariable(name, value);
+            UserVariable variable = new SFSUserVariable(name, value);
             List<UserVariable> userVariablesList = new List<UserVariable>();
 
 
-            userVariablesList.Add(user);
+            userVariablesList.Add(variable);
             smartFox.Send(new SetUserVariablesRequest(userVariablesList));
         }
         else
@@ -79,8 +79,8 @@ public static class s_SmartFox
             if (!user.ContainsVariable(name))
                 return default(T);
 
-            UserVariable var = user.GetVariable(name);
-            return (T)var.Value;
+            UserVariable variable = user.GetVariable(name);
+            return (T)variable.Value;
         }
         else
         {
