@@ -27,7 +27,7 @@ public class CreateServer : MonoBehaviour
 		Network.InitializeServer(numberOfPlayers, port, Network.HavePublicAddress() ? false: true);
 
 		
-		MasterServer.RegisterHost(string.Empty + uniqueID, gameName.text, "Comment");
+		MasterServer.RegisterHost(uniqueID.ToString(), gameName.text, "Comment");
 
 		// Drops buffered RPCs from groups 0 and 1 so new clients don't receive old calls.
 		Network.RemoveRPCsInGroup(0);

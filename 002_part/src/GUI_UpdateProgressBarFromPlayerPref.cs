@@ -34,6 +34,6 @@ public class GUI_UpdateProgressBarFromPlayerPref : MonoBehaviour {
 			sprite.fillAmount = 1.0f;
 			return;
 		}
-		sprite.fillAmount = (float)distance / (float)totalDistance;
+		sprite.fillAmount = (float)distance / totalDistance;
 	}
 }

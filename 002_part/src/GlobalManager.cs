@@ -245,8 +245,7 @@ public class GlobalManager : MonoBehaviour
     }
 
     private string HashString(string input) {
-        string value = input;
-        byte[] data = Encoding.ASCII.GetBytes(value);
+        byte[] data = Encoding.ASCII.GetBytes(input);
 		SHA512 sha512 = SHA512.Create();
         data = sha512.ComputeHash(data);
         string result = Encoding.ASCII.GetString(data);
@@ -261,9 +260,7 @@ public class GlobalManager : MonoBehaviour
     {
         string macAddress = GetMacAddress();
 
-        string hashAddress = HashString(macAddress);
-
-        userID = hashAddress;
+        userID = HashString(macAddress);
 
         WWWForm form = new WWWForm();
         form.AddField("pw", pw);

@@ -54,7 +54,7 @@ public class InGameStore : MonoBehaviour
 	static Texture2D[] s_goldTextures;
 	static int[] s_goldAmounts;
 	static string[] s_goldStrings;
-	static Rect storeBoundary = new Rect(0.0f, 0.0f, (float)Screen.width, (float)Screen.height);
+	static Rect storeBoundary = new Rect(0.0f, 0.0f, Screen.width, Screen.height);
 	public Texture2D skinPackTexture;
 	public Texture2D healthUpgradeTexture;
 	public Texture2D speedUpgradeTexture;
@@ -170,7 +170,7 @@ public class InGameStore : MonoBehaviour
         }
 		styleFont = style.font;
 
-		transitionSize = new Vector2((float)Screen.width, (float)Screen.height);
+		transitionSize = new Vector2(Screen.width, Screen.height);
 		// The store is laid out one full screen away along showDir, which is off screen above
 		// because showDir.y is -1. UpdateTransition subtracts the same offset scaled by progress,
 		// so every Rect derived from storeBoundary starts off screen and arrives at 10% / 3% of
@@ -1547,7 +1547,7 @@ public class InGameStore : MonoBehaviour
 			c = GUI.color;
 
 			GUI.color = new Color(c.r, c.g, c.b, fAlpha);
-			GUI.DrawTexture(new Rect(0.0f, 0.0f, (float)Screen.width, (float)Screen.height), fadedBG);
+			GUI.DrawTexture(new Rect(0.0f, 0.0f, Screen.width, Screen.height), fadedBG);
 			GUI.color = c;
 			// The GUI matrix is rotated around the screen centre to spin the icon, then rotated
 			// back by the same angle so nothing drawn afterwards is rotated.

@@ -35,7 +35,7 @@ public class Menu3DContainer : MonoBehaviour
 		// Clicks are ignored while the store is shown, and only a fresh press counts (down now, up
 		// last frame).
 		if (gameObject.active && InGameStore.bHidden == true)
-		if (MyInput.g_KeyDown[0] && MyInput.g_KeyDownPrev[0] == false && guiTexture.HitTest((Vector3)MyInput.GetInputLocation(0)))
+		if (MyInput.g_KeyDown[0] && MyInput.g_KeyDownPrev[0] == false && guiTexture.HitTest(MyInput.GetInputLocation(0)))
 		{
 			GlobalManager.ClickedGUIElement();
 			SoundManager.PlaySound(eAudioSounds.CLICK);

@@ -357,12 +357,9 @@ public class MyButton
 	/// </summary>
 	public void Draw()
 	{
-		Color temp = GUI.color;
-		temp = color;
-		GUI.color = temp;
+		GUI.color = color;
 		CheckButton();	
-		temp = new Color(1,1,1,1);
-		GUI.color = temp;
+		GUI.color = Color.white;
 	}
 	
 	public bool CheckClicked()

@@ -211,17 +211,17 @@ public class MyInput {
 	public static Vector2 GetInputLocation(int ind)
 	{
 		if(!b_usingMouse)
-			return new Vector2((float)g_ScreenPoint[ind].x, (float)g_ScreenPoint[ind].y);
+			return new Vector2(g_ScreenPoint[ind].x, g_ScreenPoint[ind].y);
 		else
-			return new Vector2((float)g_ScreenPoint[ind].x, (float)g_ScreenPoint[ind].y);
+			return new Vector2(g_ScreenPoint[ind].x, g_ScreenPoint[ind].y);
 	}
 	
 	public static Vector2 GetInputLocationDiff(int ind)
 	{
 		if(!b_usingMouse)
-			return new Vector2((float)g_ScreenPointPrev[ind].x - (float)g_ScreenPoint[ind].x, Screen.height - (float)g_ScreenPointPrev[ind].y - (Screen.height - (float)g_ScreenPoint[ind].y));
+			return new Vector2(g_ScreenPointPrev[ind].x - g_ScreenPoint[ind].x, Screen.height - g_ScreenPointPrev[ind].y - (Screen.height - g_ScreenPoint[ind].y));
 		else
-			return new Vector2((float)g_ScreenPointPrev[ind].x - (float)g_ScreenPoint[ind].x, Screen.height - (float)g_ScreenPointPrev[ind].y - (Screen.height - (float)g_ScreenPoint[ind].y));
+			return new Vector2(g_ScreenPointPrev[ind].x - g_ScreenPoint[ind].x, Screen.height - g_ScreenPointPrev[ind].y - (Screen.height - g_ScreenPoint[ind].y));
 	}
 	private static void CollectData(int i) {
 		SetScreenPoint(i);

@@ -10,7 +10,6 @@ public class NetworkController : MonoBehaviour {
     private static Sfs2X.SmartFox smartFoxClient;
 	public GameState game;
 	private bool started;
-	private static Dictionary<string, int> cm;
 
     public static Sfs2X.SmartFox GetClient () {
 		if (s_SmartFox.Connection == null || !s_SmartFox.Connection.IsConnected || GlobalManager.s_gameType == 0 || !GameState.IsPlaying()) {

@@ -19,7 +19,7 @@ public class ServerList : MonoBehaviour
         foreach(HostData host in data)
         {
             mapName.text = host.gameName;
-            numPlayers.text = string.Empty + host.connectedPlayers + "/" + host.playerLimit;
+            numPlayers.text = host.connectedPlayers + "/" + host.playerLimit;
             // Each pass overwrites theHost and the labels, so after the loop they hold the last
             // host.
             theHost = host;

@@ -123,7 +123,7 @@ public class TextureScroll : MonoBehaviour
 			Object[] list = Resources.LoadAll(folders[folderIndex],typeof(Texture2D));
 			foreach (Texture2D applyTex in list)
 			{	
-				LoadItem((float)(count+1) * 0.25f,folderIndex,count,this.gameObject.name,applyTex);
+				LoadItem((count+1) * 0.25f,folderIndex,count,this.gameObject.name,applyTex);
 				count++;
 			}
 			
@@ -135,7 +135,7 @@ public class TextureScroll : MonoBehaviour
 			Object[] list = Resources.LoadAll(folders[folderIndex],typeof(Texture2D));
 			foreach (Texture2D applyTex in list)
 			{	
-				LoadItem((float)(count+1) * 0.25f,folderIndex,count,this.gameObject.name,applyTex);
+				LoadItem((count+1) * 0.25f,folderIndex,count,this.gameObject.name,applyTex);
 				count++;
 			}
 			

@@ -3,16 +3,13 @@ using UnityEngine;
 public class UILabelUpdateTextFromPlayerPref : GUITextUpdateFromPlayerPref {
   private UILabel label;
 
-  public UILabelUpdateTextFromPlayerPref() {
-  }
-
   private void Start() {
-    this.label = ((Component) this).GetComponent<UILabel>();
+    this.label = GetComponent<UILabel>();
   }
 
   protected override void UpdateSelf() {
     // Label stays null until Start runs, or when no UILabel is attached.
-    if ((Object) this.label != (Object) null)
+    if (this.label != null)
       this.label.text = this.newText;
   }
 }
