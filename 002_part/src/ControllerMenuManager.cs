@@ -38,7 +38,7 @@ public class ControllerMenuManager : MonoBehaviour
 
 	public bool ButtonDownSelect()
 	{
-		if (MogaInput.GetControllerState() == 1)
+		if (MogaInput.GetControllerState() == MogaController.STATE_CONNECTED)
 		{
 			if (MogaInput.GetButtonDown("Enter"))
 				return true;
@@ -54,7 +54,7 @@ public class ControllerMenuManager : MonoBehaviour
 
 	public bool ButtonDownSelectRepeat()
 	{
-		if (MogaInput.GetControllerState() == 1)
+		if (MogaInput.GetControllerState() == MogaController.STATE_CONNECTED)
 		{
 			if (MogaInput.GetButton("Enter"))
 				return true;
@@ -70,7 +70,7 @@ public class ControllerMenuManager : MonoBehaviour
 
 	public bool ButtonDownBack()
 	{
-		if (MogaInput.GetControllerState() == 1)
+		if (MogaInput.GetControllerState() == MogaController.STATE_CONNECTED)
 		{
 			if (MogaInput.GetButtonDown("Back"))
 				return true;
@@ -101,7 +101,7 @@ public class ControllerMenuManager : MonoBehaviour
 	{
 		if (gameObject.activeSelf)
 		{
-			if (MogaInput.GetControllerState() == 1)
+			if (MogaInput.GetControllerState() == MogaController.STATE_CONNECTED)
 			{
 				// GUI y grows downward while loc is screen-space with y up, so it is flipped here.
 				GUI.DrawTexture(new Rect(loc.x, Screen.height - loc.y, cursorSize.x, cursorSize.y), cursor);
@@ -129,7 +129,7 @@ public class ControllerMenuManager : MonoBehaviour
 		float deltaTime = time - prevTime;
 		prevTime = time;
 
-		if (MogaInput.GetControllerState() == 1)
+		if (MogaInput.GetControllerState() == MogaController.STATE_CONNECTED)
 		{
 			// A full deflection crosses half the screen per second.
 			loc.x += MogaInput.GetAxis("Horizontal") * Screen.width * deltaTime * 0.5f;

@@ -473,21 +473,20 @@ public class Enemy : MonoBehaviour {
 		Powerup powerup = powerupObject.GetComponent<Powerup>();
 		GameObject particles = null;
 
-		// The type codes are 0 for health, 1 for speed and 2 for damage. Speed and damage store
-		// their value as a boost time.
+		// Speed and damage store their value as a boost time.
 		switch (powerup.powerupType)
 		{
-		case 0:
+		case (int)Powerup.ePowerup.ePowerupType_Health:
 			life.health += powerup.value;
 			particles = Instantiate(Resources.Load("Prefabs/healthParticles"), transform.position, transform.rotation) as GameObject;
 			particles.transform.parent = transform;
 			break;
-		case 1:
+		case (int)Powerup.ePowerup.ePowerupType_Speed:
 			moveSpeedIncreaseTime = powerup.value;
 			particles = Instantiate(Resources.Load("Prefabs/speedParticles"), transform.position, transform.rotation) as GameObject;
 			particles.transform.parent = transform;
 			break;
-		case 2:
+		case (int)Powerup.ePowerup.ePowerupType_Damage:
 			damageIncreaseTime = powerup.value;
 			particles = Instantiate(Resources.Load("Prefabs/damageParticles"), transform.position, transform.rotation) as GameObject;
 			particles.transform.parent = transform;

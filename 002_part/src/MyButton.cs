@@ -42,7 +42,7 @@ public class MyLabel
 	public Texture2D bg;
 	public GUIStyle style;
 	public Rect loc;
-	public Color color = new Color(1f,1f,1f,1f);
+	public Color color = Color.white;
 	
 	public MyLabel(Rect r, string t, Color c)
 	{		
@@ -142,7 +142,7 @@ public class MyButton
 	public bool buttonOn;
 	public ArrayList userData = new ArrayList ();
 	public ClickDelegate Clicked;
-	public Color color = new Color(1f,1f,1f,1f);
+	public Color color = Color.white;
 	public bool enabled = true;
 	
 	/// <summary>

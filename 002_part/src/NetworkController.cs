@@ -12,7 +12,7 @@ public class NetworkController : MonoBehaviour {
 	private bool started;
 
     public static Sfs2X.SmartFox GetClient () {
-		if (s_SmartFox.Connection == null || !s_SmartFox.Connection.IsConnected || GlobalManager.s_gameType == 0 || !GameState.IsPlaying()) {
+		if (s_SmartFox.Connection == null || !s_SmartFox.Connection.IsConnected || GlobalManager.s_gameType == GlobalManager.eGameType.SINGLEPLAYER || !GameState.IsPlaying()) {
 			return null;    
 		}
 		return s_SmartFox.Connection;

@@ -24,24 +24,22 @@ public class SoundManager : MonoBehaviour {
 	    // instance; only the last request in a frame is played.
 	    if(audioToPlay != -1){
         switch(audioToPlay) {
-            // The case numbers must match the values of the eAudioSounds members passed to
-            // PlaySound.
-            case 0:
+            case (int)eAudioSounds.CLICK:
             audio.PlayOneShot(clickSound);
             break;
-            case 1:
+            case (int)eAudioSounds.BUILD:
             audio.volume = 1.0f;
             audio.clip = backgroundMusicBuild;
             audio.Play();
                 break;
-            case 2:
+            case (int)eAudioSounds.GAME:
                 // Game music plays at 0.3 volume; the build music and game-over cases put it back
                 // to 1.0.
                 audio.volume = 0.3f;
                 audio.clip = backgroundMusicGame;
                 audio.Play();
                 break;
-            case 3:
+            case (int)eAudioSounds.GAME_OVER:
                 audio.volume = 1.0f;
                 audio.PlayOneShot(gameover);
                 break;
